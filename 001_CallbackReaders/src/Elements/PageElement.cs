@@ -1,0 +1,33 @@
+namespace Elements
+{
+  using System;
+  using MWbsDcUedob0moXrEoiMJiLb;
+  using MRDZL;
+  using PriorityLevels;
+  using uiTxNf5i;
+
+  /// <summary>
+  /// Base wrapper. The constructor resolves the native element from the source once and keeps the
+  /// factory for subclasses.
+  /// </summary>
+  internal class PageElement
+  {
+    protected unsafe NativeElementHandle* nativeElement;
+    protected ElementFactory elementFactory;
+
+    internal unsafe PageElement(NativeSource* source, ElementFactory factory)
+    {
+      this.nativeElement = Module1.nz(source);
+      this.elementFactory = factory;
+    }
+
+    public unsafe PriorityLevel ElementType {
+      get {
+        int iNumber = Module1.nr(this.nativeElement);
+        // Enum.ToObject accepts any integer, so the result may not be a defined PriorityLevel
+        // member.
+        return (PriorityLevel)Enum.ToObject(typeof(PriorityLevel), iNumber);
+      }
+    }
+  }
+}
