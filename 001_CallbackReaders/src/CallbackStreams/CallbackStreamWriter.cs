@@ -24,6 +24,8 @@ internal partial class CallbackStreamWriter : StreamWriter {
     System.IntPtr pointer = Marshal.GetFunctionPointerForDelegate(writeCallback);
     return pointer.ToPointer();
   }
+  public CallbackStreamWriter(Stream stream) : this(stream, new UTF8Encoding(false)) {
+  }
   
   public unsafe CallbackStreamWriter(string path) : base(path) {
     bool constructed = false;

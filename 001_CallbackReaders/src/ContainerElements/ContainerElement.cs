@@ -9,6 +9,10 @@ namespace ContainerElements
     private unsafe NativeSource* source;
     private NativeHandle child;
     private string cachedName;
+    internal unsafe ContainerElement(NativeSource* nativeSource, MWbsDcUedob0moXrEoiMJiLb.ElementFactory factory) : base(nativeSource, factory)
+    {
+      this.source = nativeSource;
+    }
 
     private NativeHandle FindHandle(string key)
     {

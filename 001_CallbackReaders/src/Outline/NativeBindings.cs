@@ -16,6 +16,11 @@ namespace Outline
     private ElementFactory factory;
     private NativeHandle handle;
     private IList<NativeBindings> children;
+    internal unsafe NativeBindings(int id, ElementFactory elementFactory)
+    {
+      this.item = Module1.Outline(elementFactory.ub, id);
+      this.factory = elementFactory;
+    }
 
     /// <summary>
     /// Child indices are 1-based and run up to the native count, which is re-read on every pass. A

@@ -39,6 +39,9 @@ internal partial class TextElement : PdfElements.ElementBase {
   private unsafe NativeElement* nativeText;
   private string text;
   
+  internal unsafe TextElement(NativeElement* element, PdfLibrary.NativeDocument ownerDocument) : base(element, ownerDocument) {
+    nativeText = element;
+  }
   
   public unsafe string Text {
     get {
@@ -61,6 +64,9 @@ internal partial class LinkAction : PdfElements.ElementBase {
   private unsafe NativeElement* nativeAction;
   private wMvUvshDIKUMC5v6T26989.PageInfo destination;
   private string linkName;
+  internal unsafe LinkAction(NativeElement* element, PdfLibrary.NativeDocument ownerDocument) : base(element, ownerDocument) {
+    nativeAction = element;
+  }
   
   
   private wMvUvshDIKUMC5v6T26989.PageInfo ResolveNamedDestination(string name) {
@@ -165,6 +171,10 @@ internal partial class OutlineItem {
   private wMvUvshDIKUMC5v6T26989.PageInfo destination;
   private System.Collections.Generic.IList<OutlineItem> children;
   
+  internal unsafe OutlineItem(int id, PdfLibrary.NativeDocument ownerDocument) {
+    nativeOutline = Module1.Outline(ownerDocument.nativeDocument, id);
+    document = ownerDocument;
+  }
   private unsafe void LoadChildren() {
     if (children == null) {
       children = new EvreVik.PDFtoText.Converter.Trial.OutlineItemCollection<OutlineItem>();
@@ -247,7 +257,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 [System.Reflection.DefaultMember("Item")]
-internal class OutlineItemCollection<T> : System.Collections.Generic.List<T> where T : OutlineItem {
+internal class OutlineItemCollection<T> : System.Collections.Generic.List<T> {
   
 }
 

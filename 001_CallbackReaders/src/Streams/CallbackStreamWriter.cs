@@ -31,6 +31,9 @@ namespace Streams
 
       return pointer.ToPointer();
     }
+    public CallbackStreamWriter(Stream stream) : this(stream, new System.Text.UTF8Encoding(false))
+    {
+    }
 
     public unsafe CallbackStreamWriter(string path) : base(path)
     {

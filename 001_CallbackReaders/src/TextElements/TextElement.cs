@@ -7,6 +7,10 @@ namespace TextElements
   {
     private unsafe NativeSource* source;
     private string text;
+    internal unsafe TextElement(NativeSource* nativeSource, MWbsDcUedob0moXrEoiMJiLb.ElementFactory factory) : base(nativeSource, factory)
+    {
+      this.source = nativeSource;
+    }
 
     /// <summary>
     /// Hides the base ElementType with a string. The native text is read on first access and cached

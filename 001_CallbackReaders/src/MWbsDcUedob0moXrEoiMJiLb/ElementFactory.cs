@@ -1,0 +1,24 @@
+using IwH9Q;
+using NativeHandles;
+namespace MWbsDcUedob0moXrEoiMJiLb
+{
+    /// <summary>
+    /// The document that outline items and page elements belong to; it looks up named
+    /// destinations in the native document.
+    /// </summary>
+    internal class ElementFactory
+    {
+        internal unsafe NativeDocument* ub;
+        internal unsafe ElementFactory(NativeDocument* document)
+        {
+            this.ub = document;
+        }
+        /// <summary>
+        /// The named destination; its getters return defaults when the document has no such name.
+        /// </summary>
+        internal unsafe NativeHandle LxGMrxcPUxEyRDX7vpQY9(string name)
+        {
+            return new NativeHandle(Module1.Destination(this.ub, name));
+        }
+    }
+}

@@ -1,0 +1,29 @@
+namespace PdfLibrary
+{
+    /// <summary>
+    /// The document that outline items and links belong to; it looks up named destinations and
+    /// page numbers in the native document.
+    /// </summary>
+    internal class NativeDocument
+    {
+        internal unsafe bpL0ubby7w.NativeRenderDocument* nativeDocument;
+        internal unsafe NativeDocument(bpL0ubby7w.NativeRenderDocument* document)
+        {
+            this.nativeDocument = document;
+        }
+        /// <summary>
+        /// The named destination; its getters return defaults when the document has no such name.
+        /// </summary>
+        internal unsafe wMvUvshDIKUMC5v6T26989.PageInfo T96lK9eGBbU1GlFeES4oYE(string name)
+        {
+            return new wMvUvshDIKUMC5v6T26989.PageInfo(Module1.Destination(this.nativeDocument, name));
+        }
+        /// <summary>
+        /// The 1-based number of the page with this id, or 0 when the document has none.
+        /// </summary>
+        internal unsafe int TFG7Do4b0pJe9JQyFHDIII0wgHI(int pageId)
+        {
+            return Module1.PageNumber(this.nativeDocument, pageId);
+        }
+    }
+}

@@ -1,0 +1,142 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Text;
+using ContainerElements;
+using Document;
+using Layout;
+using MWbsDcUedob0moXrEoiMJiLb;
+using Outline;
+using Outlines;
+using PageLinks;
+using SERErks;
+using Xunit;
+using IwDocument = IwH9Q.NativeDocument;
+using RenderDocument = bpL0ubby7w.NativeRenderDocument;
+// One test a job of shared/PROJECT.md, for set A and set B.
+public unsafe class JobTests
+{
+  private readonly void* native = Documents.Open();
+  [Fact]
+  public void PageA()
+  {
+    using(PdfDocument page = new PdfDocument((IwDocument*)native, 0))
+    {
+      Assert.Equal((2100d, 2970d, 90, 4), (page.Width, page.Height, page.Rotation, page.ElementCount));
+      Assert.Equal(("Hello world", "Hello", "Hello world"), (page.Text, page.ExtractText(new Rectangle(0, 0, 620, 300)), page.PlainText));
+      Assert.True(page.HasContentAt(300, 250));
+      Assert.False(page.HasContentAt(620, 250));
+      Assert.Equal(new Size(30, 40), page.RenderBitmap(30, 40).Size);
+      Assert.Equal(new Size(793, 1122), page.RenderScaled(96).Size);
+      Assert.Equal(new Size(595, 841), page.RenderScaledOptions(72, true).Size);
+      Assert.Equal(new Size(5, 6), page.RenderSized(5, 6, true).Size);
+      Assert.Equal(new Size(7, 8), page.RenderPage(7, 8).Size);
+    }
+  }
+  [Fact]
+  public void PageB()
+  {
+    using(PdfPage page = new PdfPage((RenderDocument*)native, 0))
+    {
+      Assert.Equal((2100d, 2970d, 90, 4), (page.WidthPoints, page.HeightPoints, page.ImageWidth, page.PageCount));
+      Assert.Equal(("Hello world", "Hello", "Hello world"), (page.Text, page.GetTextIn(new Rectangle(0, 0, 620, 300)), page.Metadata));
+      Assert.True(page.HitTest(300, 250));
+      Assert.False(page.HitTest(620, 250));
+      Assert.Equal(new Size(30, 40), page.RenderCachedBitmap(30, 40).Size);
+      Assert.Equal(new Size(793, 1122), page.RenderScaledBitmap(96).Size);
+      Assert.Equal(new Size(595, 841), page.RenderScaledBitmapOptions(72, true).Size);
+      Assert.Equal(new Size(5, 6), page.RenderBitmapSized(5, 6, true).Size);
+      Assert.Equal(new Size(7, 8), page.RenderBitmap(7, 8).Size);
+    }
+  }
+  [Fact]
+  public void OutlineA()
+  {
+    NativeBindings root = new NativeBindings(0, new ElementFactory((IwDocument*)native));
+    Assert.Equal(("Contents", 2), (root.Title, root.ChildCount));
+    NativeBindings chapter = root.Children[1];
+    Assert.Equal(("Chapter one", PriorityLevels.PriorityLevel.Normal, 2, 0), (chapter.Title, chapter.GetKind(), chapter.GetPageNumber(), chapter.Children.Count));
+    Assert.Equal(5d, chapter.Handle.XCoordinate);
+  }
+  [Fact]
+  public void OutlineB()
+  {
+    OutlineItem root = new OutlineItem(0, new PdfLibrary.NativeDocument((RenderDocument*)native));
+    Assert.Equal(("Contents", 2), (root.Title, root.ChildCount));
+    OutlineItem chapter = root.Children[1];
+    Assert.Equal(("Chapter one", PdfEnums.ElementKind.Text, 2, 0), (chapter.Title, chapter.GetStyle(), chapter.GetPageNumber(), chapter.Children.Count));
+    Assert.Equal(5d, chapter.Destination.MediaBoxWidth);
+  }
+  [Fact]
+  public void Destinations()
+  {
+    NativeHandles.NativeHandle handle = new NativeBindings(1, new ElementFactory((IwDocument*)native)).Handle;
+    Assert.Equal((1d, 2d, 3d, 4d, 1.5d), (handle.XCoordinate, handle.YCoordinate, handle.Width, handle.Height, handle.Rotation));
+    Assert.Equal((true, false, true, 4), (handle.IsVisible, handle.IsLocked, handle.IsHidden, handle.HandleType));
+    wMvUvshDIKUMC5v6T26989.PageInfo info = new OutlineItem(1, new PdfLibrary.NativeDocument((RenderDocument*)native)).Destination;
+    Assert.Equal((1d, 2d, 3d, 4d, 1.5d), (info.MediaBoxWidth, info.MediaBoxHeight, info.CropBoxWidth, info.CropBoxHeight, info.UserUnit));
+    Assert.Equal((true, false, true, 4), (info.IsRotated, info.IsLandscape, info.IsEncrypted, info.Rotation));
+  }
+  [Fact]
+  public void LayoutNodesA()
+  {
+    ElementFactory factory = new ElementFactory((IwDocument*)native);
+    IIVrSmKLZ3hE4.NativeThumbnail* thumbnail = Module1.rs((IwDocument*)native, 0);
+    using(new PdfDocument((IwDocument*)native, thumbnail))
+    {
+      LayoutNode direct = new LayoutNode(Module1.Element(thumbnail, 0), factory);
+      Assert.Equal(new Rectangle(10, 20, 39, 40), direct.Bounds);
+      Assert.Equal(1d, ((ContainerElement)direct.Element).Child.XCoordinate);
+      Assert.Equal(5d, ((ContainerElement)new LayoutNode(Module1.Element(thumbnail, 1), factory).Element).Child.XCoordinate);
+      Assert.Equal("A caption", ((TextElements.TextElement)new LayoutNode(Module1.Element(thumbnail, 2), factory).Element).ElementType);
+      Assert.Equal(PriorityLevels.PriorityLevel.Low, new LayoutNode(Module1.Element(thumbnail, 3), factory).Element.ElementType);
+    }
+  }
+  [Fact]
+  public void LinksB()
+  {
+    PdfLibrary.NativeDocument document = new PdfLibrary.NativeDocument((RenderDocument*)native);
+    NativeRender* page = Module1.age((RenderDocument*)native, 0);
+    using(new PdfPage((RenderDocument*)native, page))
+    {
+      PageLink direct = new PageLink(Module1.Element(page, 0), document);
+      Assert.Equal(new Rectangle(10, 20, 39, 40), direct.Bounds);
+      Assert.Equal(PdfEnums.ElementKind.Link, direct.Element.Kind);
+      Assert.Equal(1d, ((PdfLinks.LinkAction)direct.Element).Destination.MediaBoxWidth);
+      Assert.Equal(5d, ((PdfLinks.LinkAction)new PageLink(Module1.Element(page, 1), document).Element).Destination.MediaBoxWidth);
+      Assert.Equal("A caption", ((PdfText.TextElement)new PageLink(Module1.Element(page, 2), document).Element).Text);
+      Assert.Equal((PdfEnums.ElementKind)2, new PageLink(Module1.Element(page, 3), document).Element.Kind);
+    }
+  }
+  [Fact]
+  public void CallbackStreams()
+  {
+    using(PdfDocument page = new PdfDocument((IwDocument*)native, 0))
+    using(StreamWriter writer = page.TextWriter)
+      Assert.Equal("Hello world", Encoding.UTF8.GetString(((MemoryStream)writer.BaseStream).ToArray()));
+    using(PdfPage page = new PdfPage((RenderDocument*)native, 0))
+    using(StreamWriter writer = page.ContentWriter)
+      Assert.Equal("Hello world", Encoding.UTF8.GetString(((MemoryStream)writer.BaseStream).ToArray()));
+    // The document itself was read through CallbackBinaryReader: a document of 5000 bytes takes two blocks.
+    void* large = Documents.Open(Documents.Sample + "# " + new string('x', 5000));
+    Assert.Equal(2, new PdfPage((RenderDocument*)large, 1).PageCount + 2);
+  }
+  [Fact]
+  public void Utilities()
+  {
+    DoubleRange range = new DoubleRange(1.2, 3.8);
+    Assert.True(range.Contains(3.8) && range.ContainsRange(new DoubleRange(2, 3)) && range.Overlaps(new DoubleRange(3.8, 5)));
+    Assert.Equal((2, 3, 1, 4), (range.ToIntRange(true).Min, range.ToIntRange(true).Max, range.ToIntRange(false).Min, range.ToIntRange(false).Max));
+    DoublePoint point = new DoublePoint(2.7, -1.7) + new DoublePoint(1, 1);
+    Assert.Equal(new DoublePoint(3.7, -0.7), point);
+    Assert.Equal((3, 0, 4, -1), (((IntPoint)point).X, ((IntPoint)point).Y, point.ToRoundedIntPoint().X, point.ToRoundedIntPoint().Y));
+    Container container = new Container();
+    LayoutItem item = new LayoutItem(1, new Rectangle(1, 2, 3, 4));
+    item.SetPosition((FloatPoint)point);
+    container.Add(item);
+    Assert.Same(container, item.Parent);
+    Assert.Equal(3.7f, container.Items()[0].Position().X);
+    Assert.Equal("0A-FF", new ByteSegment(new byte[] { 1, 0x0A, 0xFF }, 1, 2).ToHexString());
+    Assert.Equal("lost", Assert.Throws<LookupException>(() => throw new LookupException("lost")).Message);
+  }
+}
