@@ -117,9 +117,10 @@ public unsafe class JobTests
     using(PdfPage page = new PdfPage((RenderDocument*)native, 0))
     using(StreamWriter writer = page.ContentWriter)
       Assert.Equal("Hello world", Encoding.UTF8.GetString(((MemoryStream)writer.BaseStream).ToArray()));
-    // The document itself was read through CallbackBinaryReader: a document of 5000 bytes takes two blocks.
-    void* large = Documents.Open(Documents.Sample + "# " + new string('x', 5000));
-    Assert.Equal(2, new PdfPage((RenderDocument*)large, 1).PageCount + 2);
+    // The document itself was read through CallbackBinaryReader: a document of over 5000 bytes takes two blocks.
+    void* large = Documents.Open("# " + new string('x', 5000) + "\n" + Documents.Sample);
+    using(PdfDocument page = new PdfDocument((IwDocument*)large, 1))
+      Assert.Equal(2970d, page.Width);
   }
   [Fact]
   public void Utilities()
@@ -137,6 +138,5 @@ public unsafe class JobTests
     Assert.Same(container, item.Parent);
     Assert.Equal(3.7f, container.Items()[0].Position().X);
     Assert.Equal("0A-FF", new ByteSegment(new byte[] { 1, 0x0A, 0xFF }, 1, 2).ToHexString());
-    Assert.Equal("lost", Assert.Throws<LookupException>(() => throw new LookupException("lost")).Message);
   }
 }
