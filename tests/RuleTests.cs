@@ -42,12 +42,13 @@ outline 0 - 7 0 - Root
     PdfDocument a = new PdfDocument((IwDocument*)native, 1);
     PdfPage b = new PdfPage((RenderDocument*)native, 1);
     Assert.Equal((false, false), (a.HasContentAt(5, 5), b.HitTest(5, 5)));
-    Assert.Equal((null, null), (a.RenderPage(3, 3), b.RenderBitmap(3, 3)));
+    Assert.Equal((null, null, null, null), (a.RenderBitmap(3, 3), a.RenderPage(3, 3), b.RenderCachedBitmap(3, 3), b.RenderBitmap(3, 3)));
     var objects = (Dictionary<IntPtr, object>)typeof(Module1).GetField("objects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
     PageModel page = new PageModel { Id = 2, Index = 1, Width = 100, Height = 100 };
     page.Words.Add(new WordModel { Right = 10, Bottom = 10, Text = "late" });
     ((DocumentModel)objects[(IntPtr)native]).Pages.Add(page);
     Assert.Equal((true, true), (a.HasContentAt(5, 5), b.HitTest(5, 5)));
+    Assert.Equal((new Size(3, 3), new Size(3, 3)), (a.RenderBitmap(3, 3).Size, b.RenderCachedBitmap(3, 3).Size));
   }
   [Fact]
   public void RenderedBitmapIsReusedOnlyAtTheSameSizeAndEverySubscriberHearsOfIt()

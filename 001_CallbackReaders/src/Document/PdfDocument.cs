@@ -295,6 +295,7 @@ namespace Document
         // returned.
         if(iNum != 0)
         {
+          this.graphics.ReleaseHdc(this.deviceContext);
           this.deviceContext = IntPtr.Zero;
           iDisposable = this.graphics;
           if(iDisposable != null)

@@ -234,6 +234,7 @@ internal class PdfPage : IDisposable {
       // A nonzero result is treated as failure: graphics and bitmap are disposed and null is
       // returned.
       if (result != 0) {
+        graphics.ReleaseHdc(hdc);
         hdc = System.IntPtr.Zero;
         IDisposable oldGraphics = graphics;
         if (oldGraphics != null) {
