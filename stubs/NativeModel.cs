@@ -5,6 +5,8 @@
 //   element <kind> <left> <top> <right> <bottom> <destination|-> <name|-> [text]   on the last page
 //   dest <name> <kind> <x> <y> <width> <height> <zoom> <visible> <locked> <hidden>
 //   outline <id> <parent id|-> <page id> <kind> <destination|-> <title>
+//     item 0 is the root that callers open; it is there, empty, even when no line names it, and a line for it replaces it;
+//     a parent's line comes before its children's.
 // Lines starting with # are comments.
 namespace NativeModel
 {
@@ -52,7 +54,7 @@ namespace NativeModel
   internal sealed class DocumentModel
   {
     public readonly List<PageModel> Pages = new List<PageModel>();
-    public readonly Dictionary<int, OutlineModel> Outlines = new Dictionary<int, OutlineModel>();
+    public readonly Dictionary<int, OutlineModel> Outlines = new Dictionary<int, OutlineModel> { [0] = new OutlineModel { Title = "" } };
     public readonly Dictionary<string, DestinationModel> Destinations = new Dictionary<string, DestinationModel>();
     public PageModel PageAt(int index) => index >= 0 && index < Pages.Count ? Pages[index] : null;
     /// <summary>The 1-based number of the page with this id, or 0 when no page has it.</summary>
