@@ -1,4 +1,6 @@
 using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using CallbackReaders;
 internal static unsafe class Documents
@@ -25,4 +27,7 @@ outline 2 0 20 3 chapter Chapter one
     using(CallbackBinaryReader reader = new CallbackBinaryReader(stream))
       return Module1.OpenDocument(reader.GetCallbackPointer(), (int)stream.Length);
   }
+  /// <summary>Whether the GCHandle in the owner's private field still holds its object.</summary>
+  internal static bool Held(object owner, string field) =>
+    ((GCHandle)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner)).IsAllocated;
 }

@@ -20,7 +20,10 @@ public unsafe class JobTests
   [Fact]
   public void PageA()
   {
-    using(PdfDocument page = new PdfDocument((IwDocument*)native, 0))
+    using(PdfDocument fresh = new PdfDocument((IwDocument*)native, 0))
+      Assert.Equal("Hello world", fresh.PlainText);
+    PdfDocument page = new PdfDocument((IwDocument*)native, 0);
+    using(page)
     {
       Assert.Equal((2100d, 2970d, 90, 4), (page.Width, page.Height, page.Rotation, page.ElementCount));
       Assert.Equal(("Hello world", "Hello", "Hello world"), (page.Text, page.ExtractText(new Rectangle(0, 0, 620, 300)), page.PlainText));
@@ -31,12 +34,17 @@ public unsafe class JobTests
       Assert.Equal(new Size(595, 841), page.RenderScaledOptions(72, true).Size);
       Assert.Equal(new Size(5, 6), page.RenderSized(5, 6, true).Size);
       Assert.Equal(new Size(7, 8), page.RenderPage(7, 8).Size);
+      page.Dispose();
     }
+    Assert.False(Documents.Held(page, "renderCallbackHandle"));
   }
   [Fact]
   public void PageB()
   {
-    using(PdfPage page = new PdfPage((RenderDocument*)native, 0))
+    using(PdfPage fresh = new PdfPage((RenderDocument*)native, 0))
+      Assert.Equal("Hello world", fresh.Metadata);
+    PdfPage page = new PdfPage((RenderDocument*)native, 0);
+    using(page)
     {
       Assert.Equal((2100d, 2970d, 90, 4), (page.WidthPoints, page.HeightPoints, page.ImageWidth, page.PageCount));
       Assert.Equal(("Hello world", "Hello", "Hello world"), (page.Text, page.GetTextIn(new Rectangle(0, 0, 620, 300)), page.Metadata));
@@ -47,7 +55,9 @@ public unsafe class JobTests
       Assert.Equal(new Size(595, 841), page.RenderScaledBitmapOptions(72, true).Size);
       Assert.Equal(new Size(5, 6), page.RenderBitmapSized(5, 6, true).Size);
       Assert.Equal(new Size(7, 8), page.RenderBitmap(7, 8).Size);
+      page.Dispose();
     }
+    Assert.False(Documents.Held(page, "renderCallbackHandle"));
   }
   [Fact]
   public void OutlineA()
@@ -111,12 +121,28 @@ public unsafe class JobTests
   [Fact]
   public void CallbackStreams()
   {
+    // The engine may hand over more text than the length it gives: only that length is written.
+    void Check(StreamWriter writer, void* write)
+    {
+      using(writer)
+      fixed(char* chars = "Hello world")
+      {
+        Assert.Equal("Hello world", Encoding.UTF8.GetString(((MemoryStream)writer.BaseStream).ToArray()));
+        ((delegate* unmanaged[Cdecl]<char*, int, void>)write)(chars, 5);
+        Assert.Equal("Hello worldHello", Encoding.UTF8.GetString(((MemoryStream)writer.BaseStream).ToArray()));
+      }
+      Assert.False(Documents.Held(writer, "callbackHandle"));
+    }
     using(PdfDocument page = new PdfDocument((IwDocument*)native, 0))
-    using(StreamWriter writer = page.TextWriter)
-      Assert.Equal("Hello world", Encoding.UTF8.GetString(((MemoryStream)writer.BaseStream).ToArray()));
+    {
+      StreamWriter writer = page.TextWriter;
+      Check(writer, ((Streams.CallbackStreamWriter)writer).GetCallbackPointer());
+    }
     using(PdfPage page = new PdfPage((RenderDocument*)native, 0))
-    using(StreamWriter writer = page.ContentWriter)
-      Assert.Equal("Hello world", Encoding.UTF8.GetString(((MemoryStream)writer.BaseStream).ToArray()));
+    {
+      StreamWriter writer = page.ContentWriter;
+      Check(writer, ((CallbackStreams.CallbackStreamWriter)writer).GetCallbackPointer());
+    }
     // The document itself was read through CallbackBinaryReader: a document of over 5000 bytes takes two blocks.
     void* large = Documents.Open("# " + new string('x', 5000) + "\n" + Documents.Sample);
     using(PdfDocument page = new PdfDocument((IwDocument*)large, 1))

@@ -103,7 +103,8 @@ outline 0 - 7 0 - Root
   {
     byte[] bytes = { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
     byte* buffer = stackalloc byte[2];
-    using(CallbackBinaryReader reader = new CallbackBinaryReader(new MemoryStream(bytes)))
+    CallbackBinaryReader seekable = new CallbackBinaryReader(new MemoryStream(bytes));
+    using(CallbackBinaryReader reader = seekable)
     {
       var read = (delegate* unmanaged[Cdecl]<byte*, int, int, int, void>)reader.GetCallbackPointer();
       read(buffer, 1, 3, 2);
@@ -112,7 +113,11 @@ outline 0 - 7 0 - Root
       Assert.Equal(6, buffer[0]);
       read(buffer, 0, -5, 1);
       Assert.Equal(2, buffer[0]);
+      // A read past the end gives the bytes that remain.
+      read(buffer, 1, 9, 2);
+      Assert.Equal(9, buffer[0]);
     }
+    Assert.False(Documents.Held(seekable, "callbackHandle"));
     using(CallbackBinaryReader reader = new CallbackBinaryReader(new ForwardOnly(bytes)))
     {
       var read = (delegate* unmanaged[Cdecl]<byte*, int, int, int, void>)reader.GetCallbackPointer();

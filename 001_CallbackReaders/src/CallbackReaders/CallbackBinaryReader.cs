@@ -11,12 +11,12 @@ internal class CallbackBinaryReader : BinaryReader {
   private NativeReadCallbacks.ReadCallback readCallback;
   
   /// <summary>
-  /// Seeks only when the current position differs from offset. Origin 1 means Begin, -1 End and 0
-  /// Current. A stream that cannot seek throws InvalidOperationException instead.
+  /// Seeks only when the read does not start at the current position. Origin 1 means Begin, -1 End
+  /// and 0 Current. A stream that cannot seek throws InvalidOperationException instead.
   /// </summary>
   private unsafe void OnRead(byte* buffer, int origin, int offset, int count) {
     long position = offset;
-    if (BaseStream.Position != position) {
+    if (origin == 1 ? BaseStream.Position != position : origin != 0 || position != 0) {
       if (BaseStream.CanSeek) {
         if (origin == 1) {
           BaseStream.Seek(position, SeekOrigin.Begin);
@@ -34,8 +34,9 @@ internal class CallbackBinaryReader : BinaryReader {
     }
     System.IntPtr target = new System.IntPtr(buffer);
     // ReadBytes advances the stream by the bytes read, so consecutive native reads continue where
-    // the last one stopped.
-    Marshal.Copy(ReadBytes(count), 0, target, count);
+    // the last one stopped. Near the end it gives the bytes that remain.
+    byte[] bytes = ReadBytes(count);
+    Marshal.Copy(bytes, 0, target, bytes.Length);
   }
   
   internal unsafe void* GetCallbackPointer() {
@@ -80,6 +81,7 @@ internal class CallbackBinaryReader : BinaryReader {
     if (disposing) {
       try {
         ReleaseManaged();
+        ReleaseCallback();
       }
       finally {
         base.Dispose(true);

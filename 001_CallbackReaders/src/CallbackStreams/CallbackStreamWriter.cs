@@ -17,7 +17,7 @@ internal partial class CallbackStreamWriter : StreamWriter {
   private WriteCallback writeCallback;
   
   private unsafe void OnWrite(char* text, int length) {
-    Write(new string(text));
+    Write(new string(text, 0, length));
   }
   
   internal unsafe void* GetCallbackPointer() {
@@ -82,6 +82,7 @@ internal partial class CallbackStreamWriter : StreamWriter {
     if (disposing) {
       try {
         ReleaseManaged();
+        ReleaseCallback();
       }
       finally {    
         base.Dispose(true);

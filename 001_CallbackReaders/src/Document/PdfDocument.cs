@@ -55,8 +55,8 @@ namespace Document
 
     /// <summary>
     /// Called from native code through the pointer made in RenderBitmap. On success the device
-    /// context is released and graphics disposed, leaving bitmap as the result. On failure bitmap
-    /// is dropped. Subscribers run afterwards, one by one.
+    /// context is released and graphics disposed, leaving bitmap as the result. On failure the same
+    /// is done and bitmap is dropped. Subscribers run afterwards, one by one.
     /// </summary>
     private void OnRenderFinished(int pageNumber, [MarshalAs(UnmanagedType.U1)] bool completed)
     {
@@ -83,7 +83,16 @@ namespace Document
           }
         }
         else
+        {
+          if(this.graphics != null)
+          {
+            if(!this.deviceContext.Equals(IntPtr.Zero))
+              this.graphics.ReleaseHdc(this.deviceContext);
+            ((IDisposable)this.graphics).Dispose();
+          }
+          this.deviceContext = IntPtr.Zero;
           this.bitmap = null;
+        }
 
         RenderFinishedHandler handlers = this.renderFinished;
 
@@ -178,11 +187,11 @@ namespace Document
     }
 
     /// <summary>
-    /// Does not call EnsureLoaded, so the page must already be loaded. The native buffer is freed
-    /// after copying.
+    /// The native buffer is freed after copying.
     /// </summary>
     public unsafe string PlainText {
       get {
+        this.EnsureLoaded();
         sbyte* iLocal = Module1.oh(this.thumbnail);
         string asName = new string(iLocal);
 
@@ -496,8 +505,8 @@ namespace Document
     }
 
     /// <summary>
-    /// The native page is freed only when disposing and only if loaded is true. The non-disposing
-    /// path frees nothing.
+    /// The native page and the render callback's handle are freed only when disposing, the page only
+    /// if loaded is true. The non-disposing path frees nothing.
     /// </summary>
     protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
@@ -513,8 +522,11 @@ namespace Document
             r = m2;
             Module1.rh(r);
             Module1.delete((void*)r);
+            this.thumbnail = null;
           }
         }
+        if(this.renderCallbackHandle.IsAllocated)
+          this.renderCallbackHandle.Free();
       }
     }
 

@@ -17,7 +17,7 @@ namespace NativeHandles
 
     /// <summary>
     /// Frees the native struct with two calls in this order. It does nothing when the pointer is
-    /// null and is reached only from the non-disposing path of Dispose.
+    /// null, and clears the pointer, so a second Dispose frees nothing.
     /// </summary>
     private unsafe void Release()
     {
@@ -27,6 +27,7 @@ namespace NativeHandles
       {
         Module1.nh(m);
         Module1.delete((void*)m);
+        this.handle = null;
       }
     }
 
@@ -127,14 +128,11 @@ namespace NativeHandles
     }
 
     /// <summary>
-    /// Native memory is released only when disposing is false. A call with true leaves it in place.
+    /// Native memory is released whether disposing is true or false.
     /// </summary>
     protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-      if(!disposing)
-      {
-        Release();
-      }
+      Release();
     }
   }
 }

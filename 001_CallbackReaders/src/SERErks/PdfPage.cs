@@ -43,8 +43,8 @@ internal class PdfPage : IDisposable {
   
   /// <summary>
   /// Called by native code when a render started by RenderCachedBitmap ends. On success it releases
-  /// the device context and disposes the Graphics; on failure it drops the bitmap. graphics is
-  /// cleared in every case.
+  /// the device context and disposes the Graphics; on failure it does the same and drops the bitmap.
+  /// graphics is cleared in every case.
   /// </summary>
   private void OnRenderFinished(int page, [ MarshalAs(UnmanagedType.U1) ] bool success) {
     try {
@@ -64,6 +64,13 @@ internal class PdfPage : IDisposable {
           }
         }
         else {
+          if (graphics != null) {
+            if (!hdc.Equals(System.IntPtr.Zero)) {
+              graphics.ReleaseHdc(hdc);
+            }
+            graphics.Dispose();
+          }
+          hdc = System.IntPtr.Zero;
           bitmap = null; }
         if (renderFinished != null) {
           System.Delegate[] handlers = renderFinished.GetInvocationList();
@@ -121,6 +128,7 @@ internal class PdfPage : IDisposable {
     if (page != null && pageLoaded) {
       Module1.aft(page);
       Module1.delete((void*)page);
+      nativePage = null;
     }
   }
   
@@ -138,6 +146,7 @@ internal class PdfPage : IDisposable {
   
   public unsafe string Metadata {
     get {
+      EnsureLoaded();
       // The native buffer is copied before it is freed.
       sbyte* chars = Module1.acv(nativePage);
       string metadata = new string(chars);
@@ -392,9 +401,13 @@ internal class PdfPage : IDisposable {
   }
   
   protected virtual void Dispose([ MarshalAs(UnmanagedType.U1) ] bool disposing) {
-    // The native page is freed only on the disposing path, and only if it was loaded.
+    // The native page is freed only on the disposing path, and only if it was loaded. The render
+    // callback's handle is freed there too.
     if (disposing) {
       ReleasePage();
+      if (renderCallbackHandle.IsAllocated) {
+        renderCallbackHandle.Free();
+      }
     }
   }
   

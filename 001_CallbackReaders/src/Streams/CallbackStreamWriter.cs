@@ -14,11 +14,11 @@ namespace Streams
     private k.WriteCallback callback;
 
     /// <summary>
-    /// length is ignored, and the text is read up to its first null character.
+    /// Writes the first length characters of text; it need not end in a null character.
     /// </summary>
     private unsafe void OnWrite(char* text, int length)
     {
-      base.Write(new System.String(text));
+      base.Write(new System.String(text, 0, length));
     }
 
     /// <summary>
@@ -101,13 +101,20 @@ namespace Streams
     }
 
     /// <summary>
-    /// The callback handle is freed only on the non-disposing path.
+    /// The callback handle is freed on both paths.
     /// </summary>
     protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
       if(disposing)
       {
-        base.Dispose(true);
+        try
+        {
+          this.ReleaseCallback();
+        }
+        finally
+        {
+          base.Dispose(true);
+        }
       }
       else
       {

@@ -17,6 +17,7 @@ internal class PageInfo {
     if (page != null) {
       Module1.abv(page);
       Module1.delete((void*)page);
+      nativePage = null;
     }
   }
   
@@ -114,9 +115,7 @@ internal class PageInfo {
   
   [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
   protected virtual void Dispose([ MarshalAs(UnmanagedType.U1) ] bool disposing) {
-    if (!disposing) {
-      ReleaseNative();
-    }
+    ReleaseNative();
   }
 }
 
