@@ -9,13 +9,13 @@ using CallbackReaders;
 using ContainerElements;
 using Document;
 using Layout;
-using MWbsDcUedob0moXrEoiMJiLb;
+using ElementFactories;
 using NativeHandles;
 using Outline;
 using Outlines;
 using PageLinks;
-using SERErks;
-using wMvUvshDIKUMC5v6T26989;
+using PdfPages;
+using PageInfos;
 internal static unsafe class Program
 {
   private static void Main(string[] args)
@@ -28,8 +28,8 @@ internal static unsafe class Program
       // 5. The native side reads the document through the reader's callback.
       void* native = Module1.OpenDocument(reader.GetCallbackPointer(), (int)stream.Length);
       Console.WriteLine($"Read {stream.Position} of {stream.Length} bytes through CallbackBinaryReader");
-      var documentA = (IwH9Q.NativeDocument*)native;
-      var documentB = (bpL0ubby7w.NativeRenderDocument*)native;
+      var documentA = (NativeDocuments.NativeDocument*)native;
+      var documentB = (NativeRenderDocuments.NativeRenderDocument*)native;
       ElementFactory factory = new ElementFactory(documentA);
       PdfLibrary.NativeDocument document = new PdfLibrary.NativeDocument(documentB);
       // 1. Pages, loaded lazily by index.
@@ -74,7 +74,7 @@ internal static unsafe class Program
       Console.WriteLine("B outline:");
       PrintOutline(new OutlineItem(0, document), "  ");
       // 4. Links and layout nodes of a page handed in loaded.
-      IIVrSmKLZ3hE4.NativeThumbnail* thumbnail = Module1.rs(documentA, 0);
+      NativeThumbnails.NativeThumbnail* thumbnail = Module1.rs(documentA, 0);
       using(PdfDocument page = new PdfDocument(documentA, thumbnail))
         for(int index = 0; index < page.ElementCount; index++)
         {

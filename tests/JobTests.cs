@@ -5,14 +5,14 @@ using System.Text;
 using ContainerElements;
 using Document;
 using Layout;
-using MWbsDcUedob0moXrEoiMJiLb;
+using ElementFactories;
 using Outline;
 using Outlines;
 using PageLinks;
-using SERErks;
+using PdfPages;
 using Xunit;
-using IwDocument = IwH9Q.NativeDocument;
-using RenderDocument = bpL0ubby7w.NativeRenderDocument;
+using NativeDocuments;
+using RenderDocument = NativeRenderDocuments.NativeRenderDocument;
 // One test a job of shared/PROJECT.md, for set A and set B.
 public unsafe class JobTests
 {
@@ -20,9 +20,9 @@ public unsafe class JobTests
   [Fact]
   public void PageA()
   {
-    using(PdfDocument fresh = new PdfDocument((IwDocument*)native, 0))
+    using(PdfDocument fresh = new PdfDocument((NativeDocument*)native, 0))
       Assert.Equal("Hello world", fresh.PlainText);
-    PdfDocument page = new PdfDocument((IwDocument*)native, 0);
+    PdfDocument page = new PdfDocument((NativeDocument*)native, 0);
     using(page)
     {
       Assert.Equal((2100d, 2970d, 90, 4), (page.Width, page.Height, page.Rotation, page.ElementCount));
@@ -62,7 +62,7 @@ public unsafe class JobTests
   [Fact]
   public void OutlineA()
   {
-    NativeBindings root = new NativeBindings(0, new ElementFactory((IwDocument*)native));
+    NativeBindings root = new NativeBindings(0, new ElementFactory((NativeDocument*)native));
     Assert.Equal(("Contents", 2), (root.Title, root.ChildCount));
     NativeBindings chapter = root.Children[1];
     Assert.Equal(("Chapter one", PriorityLevels.PriorityLevel.Normal, 2, 0), (chapter.Title, chapter.GetKind(), chapter.GetPageNumber(), chapter.Children.Count));
@@ -80,19 +80,19 @@ public unsafe class JobTests
   [Fact]
   public void Destinations()
   {
-    NativeHandles.NativeHandle handle = new NativeBindings(1, new ElementFactory((IwDocument*)native)).Handle;
+    NativeHandles.NativeHandle handle = new NativeBindings(1, new ElementFactory((NativeDocument*)native)).Handle;
     Assert.Equal((1d, 2d, 3d, 4d, 1.5d), (handle.XCoordinate, handle.YCoordinate, handle.Width, handle.Height, handle.Rotation));
     Assert.Equal((true, false, true, 4), (handle.IsVisible, handle.IsLocked, handle.IsHidden, handle.HandleType));
-    wMvUvshDIKUMC5v6T26989.PageInfo info = new OutlineItem(1, new PdfLibrary.NativeDocument((RenderDocument*)native)).Destination;
+    PageInfos.PageInfo info = new OutlineItem(1, new PdfLibrary.NativeDocument((RenderDocument*)native)).Destination;
     Assert.Equal((1d, 2d, 3d, 4d, 1.5d), (info.MediaBoxWidth, info.MediaBoxHeight, info.CropBoxWidth, info.CropBoxHeight, info.UserUnit));
     Assert.Equal((true, false, true, 4), (info.IsRotated, info.IsLandscape, info.IsEncrypted, info.Rotation));
   }
   [Fact]
   public void LayoutNodesA()
   {
-    ElementFactory factory = new ElementFactory((IwDocument*)native);
-    IIVrSmKLZ3hE4.NativeThumbnail* thumbnail = Module1.rs((IwDocument*)native, 0);
-    using(new PdfDocument((IwDocument*)native, thumbnail))
+    ElementFactory factory = new ElementFactory((NativeDocument*)native);
+    NativeThumbnails.NativeThumbnail* thumbnail = Module1.rs((NativeDocument*)native, 0);
+    using(new PdfDocument((NativeDocument*)native, thumbnail))
     {
       LayoutNode direct = new LayoutNode(Module1.Element(thumbnail, 0), factory);
       Assert.Equal(new Rectangle(10, 20, 39, 40), direct.Bounds);
@@ -133,7 +133,7 @@ public unsafe class JobTests
       }
       Assert.False(Documents.Held(writer, "callbackHandle"));
     }
-    using(PdfDocument page = new PdfDocument((IwDocument*)native, 0))
+    using(PdfDocument page = new PdfDocument((NativeDocument*)native, 0))
     {
       StreamWriter writer = page.TextWriter;
       Check(writer, ((Streams.CallbackStreamWriter)writer).GetCallbackPointer());
@@ -145,7 +145,7 @@ public unsafe class JobTests
     }
     // The document itself was read through CallbackBinaryReader: a document of over 5000 bytes takes two blocks.
     void* large = Documents.Open("# " + new string('x', 5000) + "\n" + Documents.Sample);
-    using(PdfDocument page = new PdfDocument((IwDocument*)large, 1))
+    using(PdfDocument page = new PdfDocument((NativeDocument*)large, 1))
       Assert.Equal(2970d, page.Width);
   }
   [Fact]

@@ -7,15 +7,15 @@ using CallbackReaders;
 using ContainerElements;
 using Document;
 using Layout;
-using MWbsDcUedob0moXrEoiMJiLb;
+using ElementFactories;
 using NativeModel;
 using Outline;
 using Outlines;
 using PageLinks;
-using SERErks;
+using PdfPages;
 using Xunit;
-using IwDocument = IwH9Q.NativeDocument;
-using RenderDocument = bpL0ubby7w.NativeRenderDocument;
+using NativeDocuments;
+using RenderDocument = NativeRenderDocuments.NativeRenderDocument;
 // The rules, branches and error paths that the jobs rest on.
 public unsafe class RuleTests
 {
@@ -39,7 +39,7 @@ outline 0 - 7 0 - Root
   public void PagesAreFetchedAgainUntilTheEngineHasThem()
   {
     void* native = Documents.Open("page 1 100 100 0\n");
-    PdfDocument a = new PdfDocument((IwDocument*)native, 1);
+    PdfDocument a = new PdfDocument((NativeDocument*)native, 1);
     PdfPage b = new PdfPage((RenderDocument*)native, 1);
     Assert.Equal((false, false), (a.HasContentAt(5, 5), b.HitTest(5, 5)));
     Assert.Equal((null, null, null, null), (a.RenderBitmap(3, 3), a.RenderPage(3, 3), b.RenderCachedBitmap(3, 3), b.RenderBitmap(3, 3)));
@@ -55,7 +55,7 @@ outline 0 - 7 0 - Root
   {
     void* native = Documents.Open();
     List<(int, bool)> heard = new List<(int, bool)>();
-    PdfDocument a = new PdfDocument((IwDocument*)native, 0);
+    PdfDocument a = new PdfDocument((NativeDocument*)native, 0);
     a.RenderThumbnailFinished += (page, completed) => heard.Add((page, completed));
     a.RenderThumbnailFinished += (page, completed) => heard.Add((page, completed));
     Bitmap first = a.RenderBitmap(4, 4);
@@ -73,8 +73,8 @@ outline 0 - 7 0 - Root
   public void ElementsChooseTheirKindAndTarget()
   {
     void* native = Documents.Open(Edges);
-    ElementFactory factory = new ElementFactory((IwDocument*)native);
-    IIVrSmKLZ3hE4.NativeThumbnail* thumbnail = Module1.rs((IwDocument*)native, 0);
+    ElementFactory factory = new ElementFactory((NativeDocument*)native);
+    NativeThumbnails.NativeThumbnail* thumbnail = Module1.rs((NativeDocument*)native, 0);
     ContainerElement Container(int index) => (ContainerElement)new LayoutNode(Module1.Element(thumbnail, index), factory).Element;
     Assert.Equal((1d, null, 1, 0d), (Container(0).Child.XCoordinate, Container(1).Child, Container(2).Child.HandleType, Container(2).Child.XCoordinate));
     Assert.Equal((typeof(Elements.PageElement), typeof(Elements.PageElement)), (new LayoutNode(Module1.Element(thumbnail, 3), factory).Element.GetType(), new LayoutNode(Module1.Element(thumbnail, 4), factory).Element.GetType()));
@@ -89,9 +89,9 @@ outline 0 - 7 0 - Root
   public void OutlineWithoutTargetOrItemGivesDefaults()
   {
     void* native = Documents.Open(Edges);
-    NativeBindings root = new NativeBindings(0, new ElementFactory((IwDocument*)native));
+    NativeBindings root = new NativeBindings(0, new ElementFactory((NativeDocument*)native));
     Assert.Equal((1, 0d, false, 1, 0), (root.Handle.HandleType, root.Handle.XCoordinate, root.Handle.IsVisible, root.GetPageNumber(), root.Children.Count));
-    NativeBindings absent = new NativeBindings(99, new ElementFactory((IwDocument*)native));
+    NativeBindings absent = new NativeBindings(99, new ElementFactory((NativeDocument*)native));
     Assert.Equal((0, 0), (absent.ChildCount, absent.Children.Count));
     OutlineItem item = new OutlineItem(0, new PdfLibrary.NativeDocument((RenderDocument*)native));
     Assert.Equal((1, 0d, false, 1), (item.Destination.Rotation, item.Destination.MediaBoxWidth, item.Destination.IsRotated, item.GetPageNumber()));

@@ -2,14 +2,14 @@ namespace ContainerElements
 {
   using Elements;
   using NativeHandles;
-  using uiTxNf5i;
+  using NativeSources;
 
   internal partial class ContainerElement : PageElement
   {
     private unsafe NativeSource* source;
     private NativeHandle child;
     private string cachedName;
-    internal unsafe ContainerElement(NativeSource* nativeSource, MWbsDcUedob0moXrEoiMJiLb.ElementFactory factory) : base(nativeSource, factory)
+    internal unsafe ContainerElement(NativeSource* nativeSource, ElementFactories.ElementFactory factory) : base(nativeSource, factory)
     {
       this.source = nativeSource;
     }

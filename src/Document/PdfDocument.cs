@@ -5,8 +5,8 @@ namespace Document
   using System.IO;
   using System.Runtime.InteropServices;
   using System.Runtime.CompilerServices;
-  using IwH9Q;
-  using IIVrSmKLZ3hE4;
+  using NativeDocuments;
+  using NativeThumbnails;
   using Streams;
 
   /// <summary>

@@ -1,10 +1,10 @@
 namespace Elements
 {
   using System;
-  using MWbsDcUedob0moXrEoiMJiLb;
-  using MRDZL;
+  using ElementFactories;
+  using NativeElementHandles;
   using PriorityLevels;
-  using uiTxNf5i;
+  using NativeSources;
 
   /// <summary>
   /// Base wrapper. The constructor resolves the native element from the source once and keeps the

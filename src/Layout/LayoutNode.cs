@@ -1,10 +1,10 @@
 namespace Layout
 {
   using Elements;
-  using MWbsDcUedob0moXrEoiMJiLb;
+  using ElementFactories;
   using System.Drawing;
   using System.Runtime.InteropServices;
-  using uiTxNf5i;
+  using NativeSources;
   using ContainerElements;
   using TextElements;
 

@@ -1,7 +1,7 @@
 namespace Outline
 {
-  using MCB7Kej4kQDLoM;
-  using MWbsDcUedob0moXrEoiMJiLb;
+  using NativeOutlineItems;
+  using ElementFactories;
   using System;
   using System.Collections.Generic;
   using System.Runtime.InteropServices;

@@ -62,25 +62,25 @@ using System.Runtime.InteropServices;
 
 internal partial class LinkAction : PdfElements.ElementBase {
   private unsafe NativeElement* nativeAction;
-  private wMvUvshDIKUMC5v6T26989.PageInfo destination;
+  private PageInfos.PageInfo destination;
   private string linkName;
   internal unsafe LinkAction(NativeElement* element, PdfLibrary.NativeDocument ownerDocument) : base(element, ownerDocument) {
     nativeAction = element;
   }
   
   
-  private wMvUvshDIKUMC5v6T26989.PageInfo ResolveNamedDestination(string name) {
+  private PageInfos.PageInfo ResolveNamedDestination(string name) {
     return document.T96lK9eGBbU1GlFeES4oYE(name);
   }
   
-  public unsafe wMvUvshDIKUMC5v6T26989.PageInfo Destination {
+  public unsafe PageInfos.PageInfo Destination {
     get {
       // Cached once found. A direct page reference wins over a name. If neither exists, the result
       // stays null and the next read tries again.
       if (destination == null) {
         sbyte* name = Module1.acg(nativeElement);
         if (Module1.ach(nativeElement) != null) {
-          destination = new wMvUvshDIKUMC5v6T26989.PageInfo(Module1.ach(nativeElement));
+          destination = new PageInfos.PageInfo(Module1.ach(nativeElement));
         }
         else if (name != null) {
           string targetName = new string(name);
@@ -168,7 +168,7 @@ internal partial class OutlineItem {
   private string title;
   private unsafe NativeOutlines.NativeOutline* nativeOutline;
   private PdfLibrary.NativeDocument document;
-  private wMvUvshDIKUMC5v6T26989.PageInfo destination;
+  private PageInfos.PageInfo destination;
   private System.Collections.Generic.IList<OutlineItem> children;
   
   internal unsafe OutlineItem(int id, PdfLibrary.NativeDocument ownerDocument) {
@@ -203,10 +203,10 @@ internal partial class OutlineItem {
     return (PdfEnums.ElementKind)System.Enum.ToObject(typeof(PdfEnums.ElementKind), style);
   }
   
-  public unsafe wMvUvshDIKUMC5v6T26989.PageInfo Destination {
+  public unsafe PageInfos.PageInfo Destination {
     get {
       if (destination == null) {
-        destination = new wMvUvshDIKUMC5v6T26989.PageInfo(Module1.adc(nativeOutline)); }      
+        destination = new PageInfos.PageInfo(Module1.adc(nativeOutline)); }      
       return destination;
     }
   }

@@ -6,17 +6,17 @@ namespace PdfLibrary
     /// </summary>
     internal class NativeDocument
     {
-        internal unsafe bpL0ubby7w.NativeRenderDocument* nativeDocument;
-        internal unsafe NativeDocument(bpL0ubby7w.NativeRenderDocument* document)
+        internal unsafe NativeRenderDocuments.NativeRenderDocument* nativeDocument;
+        internal unsafe NativeDocument(NativeRenderDocuments.NativeRenderDocument* document)
         {
             this.nativeDocument = document;
         }
         /// <summary>
         /// The named destination; its getters return defaults when the document has no such name.
         /// </summary>
-        internal unsafe wMvUvshDIKUMC5v6T26989.PageInfo T96lK9eGBbU1GlFeES4oYE(string name)
+        internal unsafe PageInfos.PageInfo T96lK9eGBbU1GlFeES4oYE(string name)
         {
-            return new wMvUvshDIKUMC5v6T26989.PageInfo(Module1.Destination(this.nativeDocument, name));
+            return new PageInfos.PageInfo(Module1.Destination(this.nativeDocument, name));
         }
         /// <summary>
         /// The 1-based number of the page with this id, or 0 when the document has none.

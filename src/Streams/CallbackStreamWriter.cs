@@ -11,7 +11,7 @@ namespace Streams
     /// Keeps the delegate alive while native code holds its function pointer.
     /// </summary>
     private GCHandle callbackHandle;
-    private k.WriteCallback callback;
+    private StreamCallbacks.WriteCallback callback;
 
     /// <summary>
     /// Writes the first length characters of text; it need not end in a null character.
@@ -49,7 +49,7 @@ namespace Streams
           initialized = true;
         else
         {
-          this.callback = new k.WriteCallback(this.OnWrite);
+          this.callback = new StreamCallbacks.WriteCallback(this.OnWrite);
           this.callbackHandle = GCHandle.Alloc((object)this.callback);
           initialized = true;
         }
@@ -74,7 +74,7 @@ namespace Streams
           initialized = true;
         else
         {
-          this.callback = new k.WriteCallback(this.OnWrite);
+          this.callback = new StreamCallbacks.WriteCallback(this.OnWrite);
           this.callbackHandle = GCHandle.Alloc((object)this.callback);
           initialized = true;
         }

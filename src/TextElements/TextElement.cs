@@ -1,13 +1,13 @@
 namespace TextElements
 {
   using Elements;
-  using uiTxNf5i;
+  using NativeSources;
 
   internal partial class TextElement : PageElement
   {
     private unsafe NativeSource* source;
     private string text;
-    internal unsafe TextElement(NativeSource* nativeSource, MWbsDcUedob0moXrEoiMJiLb.ElementFactory factory) : base(nativeSource, factory)
+    internal unsafe TextElement(NativeSource* nativeSource, ElementFactories.ElementFactory factory) : base(nativeSource, factory)
     {
       this.source = nativeSource;
     }

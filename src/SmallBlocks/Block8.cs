@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using NativeBlocks;
 using MemoryBlocks;
 
-namespace uOICpUSP
+namespace SmallBlocks
 {
     /// <summary>
     /// Exactly 8 bytes, so the one Int64 fills the whole block.

@@ -1,4 +1,4 @@
-namespace SERErks {
+namespace PdfPages {
 using RenderLib;
 using System;
 using System.Drawing;
@@ -18,7 +18,7 @@ internal class PdfPage : IDisposable {
   private bool renderCompleted;
   private System.IntPtr hdc;
   private unsafe NativeRender* nativePage;
-  private unsafe bpL0ubby7w.NativeRenderDocument* nativeDocument;
+  private unsafe NativeRenderDocuments.NativeRenderDocument* nativeDocument;
   private string text;
   private Bitmap bitmap;
   private Graphics graphics;
@@ -96,7 +96,7 @@ internal class PdfPage : IDisposable {
     return (((((blue) << 8) | green) << 8) | red);
   }
   
-  internal unsafe PdfPage(bpL0ubby7w.NativeRenderDocument* document, int index) {
+  internal unsafe PdfPage(NativeRenderDocuments.NativeRenderDocument* document, int index) {
     syncRoot = new object();
     renderCompleted = false;
     hdc = System.IntPtr.Zero;
@@ -111,7 +111,7 @@ internal class PdfPage : IDisposable {
   /// Pages passed in here count as loaded, so ReleasePage frees them too. This object takes
   /// ownership of the pointer.
   /// </summary>
-  internal unsafe PdfPage(bpL0ubby7w.NativeRenderDocument* document, NativeRender* page) {
+  internal unsafe PdfPage(NativeRenderDocuments.NativeRenderDocument* document, NativeRender* page) {
     syncRoot = new object();
     renderCompleted = false;
     hdc = System.IntPtr.Zero;

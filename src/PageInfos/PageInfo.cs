@@ -1,4 +1,4 @@
-namespace wMvUvshDIKUMC5v6T26989 {
+namespace PageInfos {
 using System.Runtime.InteropServices;
 
 internal class PageInfo {

@@ -1,6 +1,6 @@
-using IwH9Q;
+using NativeDocuments;
 using NativeHandles;
-namespace MWbsDcUedob0moXrEoiMJiLb
+namespace ElementFactories
 {
     /// <summary>
     /// The document that outline items and page elements belong to; it looks up named

@@ -1,4 +1,4 @@
-namespace k
+namespace StreamCallbacks
 {
     /// <summary>
     /// Receives native text, null-terminated, and its length.
