@@ -16,7 +16,7 @@ namespace ContainerElements
 
     private NativeHandle FindHandle(string key)
     {
-      return elementFactory.LxGMrxcPUxEyRDX7vpQY9(key);
+      return elementFactory.GetNamedDestination(key);
     }
 
     /// <summary>
@@ -35,7 +35,7 @@ namespace ContainerElements
           else if(sz != null)
           {
             string asName = new string(sz);
-            this.child = elementFactory.LxGMrxcPUxEyRDX7vpQY9(asName);
+            this.child = elementFactory.GetNamedDestination(asName);
           }
         }
 

@@ -8,17 +8,17 @@ namespace ElementFactories
     /// </summary>
     internal class ElementFactory
     {
-        internal unsafe NativeDocument* ub;
+        internal unsafe NativeDocument* nativeDocument;
         internal unsafe ElementFactory(NativeDocument* document)
         {
-            this.ub = document;
+            this.nativeDocument = document;
         }
         /// <summary>
         /// The named destination; its getters return defaults when the document has no such name.
         /// </summary>
-        internal unsafe NativeHandle LxGMrxcPUxEyRDX7vpQY9(string name)
+        internal unsafe NativeHandle GetNamedDestination(string name)
         {
-            return new NativeHandle(Module1.Destination(this.ub, name));
+            return new NativeHandle(Module1.Destination(this.nativeDocument, name));
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Outline
     private IList<NativeBindings> children;
     internal unsafe NativeBindings(int id, ElementFactory elementFactory)
     {
-      this.item = Module1.Outline(elementFactory.ub, id);
+      this.item = Module1.Outline(elementFactory.nativeDocument, id);
       this.factory = elementFactory;
     }
 
@@ -69,7 +69,7 @@ namespace Outline
     public unsafe int GetPageNumber()
     {
       int iNumber = Module1.oo(this.item);
-      return Module1.se(this.factory.ub, iNumber);
+      return Module1.se(this.factory.nativeDocument, iNumber);
     }
 
     public unsafe PriorityLevel GetKind()

@@ -70,7 +70,7 @@ internal partial class LinkAction : PdfElements.ElementBase {
   
   
   private PageInfos.PageInfo ResolveNamedDestination(string name) {
-    return document.T96lK9eGBbU1GlFeES4oYE(name);
+    return document.GetNamedDestination(name);
   }
   
   public unsafe PageInfos.PageInfo Destination {
@@ -195,7 +195,7 @@ internal partial class OutlineItem {
   
   public unsafe int GetPageNumber() {
     int pageId = Module1.adb(nativeOutline);
-    return document.TFG7Do4b0pJe9JQyFHDIII0wgHI(pageId);
+    return document.GetPageNumber(pageId);
   }
   
   public unsafe PdfEnums.ElementKind GetStyle() {

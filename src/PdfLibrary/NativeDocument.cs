@@ -14,14 +14,14 @@ namespace PdfLibrary
         /// <summary>
         /// The named destination; its getters return defaults when the document has no such name.
         /// </summary>
-        internal unsafe PageInfos.PageInfo T96lK9eGBbU1GlFeES4oYE(string name)
+        internal unsafe PageInfos.PageInfo GetNamedDestination(string name)
         {
             return new PageInfos.PageInfo(Module1.Destination(this.nativeDocument, name));
         }
         /// <summary>
         /// The 1-based number of the page with this id, or 0 when the document has none.
         /// </summary>
-        internal unsafe int TFG7Do4b0pJe9JQyFHDIII0wgHI(int pageId)
+        internal unsafe int GetPageNumber(int pageId)
         {
             return Module1.PageNumber(this.nativeDocument, pageId);
         }
