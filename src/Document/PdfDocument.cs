@@ -37,11 +37,11 @@ namespace Document
     {
       if(!this.loaded)
       {
-        NativeThumbnail* m = Module1.rs(this.document, this.pageIndex);
+        NativeThumbnail* page = Module1.rs(this.document, this.pageIndex);
 
-        if(m != null)
+        if(page != null)
         {
-          this.thumbnail = m;
+          this.thumbnail = page;
           this.loaded = true;
         }
       }
@@ -73,11 +73,7 @@ namespace Document
             if(!this.deviceContext.Equals(IntPtr.Zero))
               this.graphics.ReleaseHdc(this.deviceContext);
 
-            Graphics iDisposable = this.graphics;
-
-            if(iDisposable != null)
-              ((IDisposable)iDisposable).Dispose();
-
+            this.graphics.Dispose();
             this.graphics = null;
             this.deviceContext = IntPtr.Zero;
           }
@@ -88,7 +84,7 @@ namespace Document
           {
             if(!this.deviceContext.Equals(IntPtr.Zero))
               this.graphics.ReleaseHdc(this.deviceContext);
-            ((IDisposable)this.graphics).Dispose();
+            this.graphics.Dispose();
           }
           this.deviceContext = IntPtr.Zero;
           this.bitmap = null;
@@ -99,11 +95,11 @@ namespace Document
         if(handlers != null)
         {
           Delegate[] invocationList = handlers.GetInvocationList();
-          int iMaxIndex = 0;
-          while(iMaxIndex < invocationList.Length)
+          int index = 0;
+          while(index < invocationList.Length)
           {
-            ((RenderFinishedHandler)invocationList[iMaxIndex])(pageNumber, completed);
-            ++iMaxIndex;
+            ((RenderFinishedHandler)invocationList[index])(pageNumber, completed);
+            ++index;
           }
         }
       }
@@ -159,15 +155,12 @@ namespace Document
 
     private unsafe void ReleaseThumbnail()
     {
-      NativeThumbnail* m = this.thumbnail;
-
-      if(m != null)
+      if(this.thumbnail != null)
       {
         if(this.loaded)
         {
-          NativeThumbnail* r = m;
-          Module1.rh(r);
-          Module1.delete((void*)r);
+          Module1.rh(this.thumbnail);
+          Module1.delete(this.thumbnail);
         }
       }
     }
@@ -192,11 +185,11 @@ namespace Document
     public unsafe string PlainText {
       get {
         this.EnsureLoaded();
-        sbyte* iLocal = Module1.oh(this.thumbnail);
-        string asName = new string(iLocal);
+        sbyte* chars = Module1.oh(this.thumbnail);
+        string plainText = new string(chars);
 
-        Module1.delete((void*)iLocal);
-        return asName;
+        Module1.delete(chars);
+        return plainText;
       }
     }
 
@@ -229,14 +222,13 @@ namespace Document
       get {
         this.EnsureLoaded();
 
-        CallbackStreamWriter autoWriter;
-        MemoryStream stream1 = new MemoryStream();
+        MemoryStream stream = new MemoryStream();
+        CallbackStreamWriter writer = new CallbackStreamWriter(stream);
 
-        autoWriter = new CallbackStreamWriter((Stream)stream1);
-        Module1.oa(this.thumbnail, autoWriter.GetCallbackPointer());
-        stream1.Flush();
+        Module1.oa(this.thumbnail, writer.GetCallbackPointer());
+        stream.Flush();
 
-        return autoWriter;
+        return writer;
       }
     }
 
@@ -250,9 +242,9 @@ namespace Document
 
         if(this.text == null)
         {
-          char* iLocal = Module1.ob(this.thumbnail);
-          if(iLocal != null)
-            this.text = new string(iLocal);
+          char* chars = Module1.ob(this.thumbnail);
+          if(chars != null)
+            this.text = new string(chars);
           else
             return string.Empty;
         }
@@ -266,9 +258,8 @@ namespace Document
     {
       this.EnsureLoaded();
 
-      NativeThumbnail* m = this.thumbnail;
-      if(m != null)
-        return Module1.oc(m, x, y);
+      if(this.thumbnail != null)
+        return Module1.oc(this.thumbnail, x, y);
       return false;
     }
 
@@ -279,41 +270,32 @@ namespace Document
     /// </summary>
     public unsafe Bitmap RenderBitmap(int width, int height)
     {
-      Graphics iDisposable;
-      Bitmap iDisposable2;
-      Bitmap current = this.bitmap;
-
-      if(current == null || current.Width != width || this.bitmap.Height != height)
+      if(this.bitmap == null || this.bitmap.Width != width || this.bitmap.Height != height)
       {
         if(this.renderCallback == null)
         {
-          RenderFinishedHandler mDel = new RenderFinishedHandler(this.OnRenderFinished);
-          this.renderCallback = mDel;
-          this.renderCallbackHandle = GCHandle.Alloc((object)mDel);
+          this.renderCallback = new RenderFinishedHandler(this.OnRenderFinished);
+          this.renderCallbackHandle = GCHandle.Alloc(this.renderCallback);
         }
-        IntPtr funcPtr = Marshal.GetFunctionPointerForDelegate((Delegate)this.renderCallback);
-        void* funcDes = funcPtr.ToPointer();
+        void* callbackPointer = Marshal.GetFunctionPointerForDelegate(this.renderCallback).ToPointer();
         this.bitmap = new Bitmap(width, height);
         this.EnsureLoaded();
-        this.graphics = Graphics.FromImage((Image)this.bitmap);
+        this.graphics = Graphics.FromImage(this.bitmap);
         this.graphics.Clear(Color.White);
 
         this.deviceContext = this.graphics.GetHdc();
-        int iNum = Module1.rr(this.document, this.pageIndex, this.deviceContext.ToInt32(), width, height, 0d, false, funcDes, false);
+        int result = Module1.rr(this.document, this.pageIndex, this.deviceContext.ToInt32(), width, height, 0d, false, callbackPointer, false);
         // A non-zero result means failure, so graphics and bitmap are discarded and null is
         // returned.
-        if(iNum != 0)
+        if(result != 0)
         {
           this.graphics.ReleaseHdc(this.deviceContext);
           this.deviceContext = IntPtr.Zero;
-          iDisposable = this.graphics;
-          if(iDisposable != null)
-            ((IDisposable)iDisposable).Dispose();
+          this.graphics.Dispose();
           this.graphics = null;
 
-          iDisposable2 = this.bitmap;
-          if(iDisposable2 != null)
-            ((IDisposable)iDisposable2).Dispose();
+          if(this.bitmap != null)
+            this.bitmap.Dispose();
           this.bitmap = null;
         }
       }
@@ -336,28 +318,24 @@ namespace Document
 
       int height = (int)(Module1.of(this.thumbnail) * resolution / 254d);
 
-      Bitmap iDisposable2 = new Bitmap(width, height);
+      Bitmap image = new Bitmap(width, height);
       this.EnsureLoaded();
-      Graphics iDisposable = Graphics.FromImage((Image)iDisposable2);
-      Color asColor = Color.White;
-      iDisposable.Clear(asColor);
-      IntPtr hdc = iDisposable.GetHdc();
-      int NUMBER = Module1.rr(this.document, this.pageIndex, hdc.ToInt32(), 0, 0, resolution, true, null, true);
-      if(NUMBER != 0)
+      Graphics canvas = Graphics.FromImage(image);
+      canvas.Clear(Color.White);
+      IntPtr hdc = canvas.GetHdc();
+      int result = Module1.rr(this.document, this.pageIndex, hdc.ToInt32(), 0, 0, resolution, true, null, true);
+      if(result != 0)
       {
-        iDisposable.ReleaseHdc();
-        if(iDisposable != null)
-          ((IDisposable)iDisposable).Dispose();
-        if(iDisposable2 != null)
-          ((IDisposable)iDisposable2).Dispose();
+        canvas.ReleaseHdc();
+        canvas.Dispose();
+        image.Dispose();
 
         return null;
       }
 
-      iDisposable.ReleaseHdc();
-      if(iDisposable != null)
-        ((IDisposable)iDisposable).Dispose();
-      return iDisposable2;
+      canvas.ReleaseHdc();
+      canvas.Dispose();
+      return image;
     }
 
     /// <summary>
@@ -373,29 +351,25 @@ namespace Document
 
       int height = (int)(Module1.of(this.thumbnail) * resolution / 254d);
 
-      Bitmap iDisposable2 = new Bitmap(width, height);
+      Bitmap image = new Bitmap(width, height);
       this.EnsureLoaded();
-      Graphics iDisposable = Graphics.FromImage((Image)iDisposable2);
-      Color asColor = Color.White;
-      iDisposable.Clear(asColor);
-      IntPtr hdc = iDisposable.GetHdc();
-      int NUMBER = Module1.rr(this.document, this.pageIndex, hdc.ToInt32(), 0, 0, resolution, false, null, option);
+      Graphics canvas = Graphics.FromImage(image);
+      canvas.Clear(Color.White);
+      IntPtr hdc = canvas.GetHdc();
+      int result = Module1.rr(this.document, this.pageIndex, hdc.ToInt32(), 0, 0, resolution, false, null, option);
 
-      if(NUMBER != 0)
+      if(result != 0)
       {
-        iDisposable.ReleaseHdc();
-        if(iDisposable != null)
-          ((IDisposable)iDisposable).Dispose();
-        if(iDisposable2 != null)
-          ((IDisposable)iDisposable2).Dispose();
+        canvas.ReleaseHdc();
+        canvas.Dispose();
+        image.Dispose();
 
         return null;
       }
 
-      iDisposable.ReleaseHdc();
-      if(iDisposable != null)
-        ((IDisposable)iDisposable).Dispose();
-      return iDisposable2;
+      canvas.ReleaseHdc();
+      canvas.Dispose();
+      return image;
     }
 
     /// <summary>
@@ -403,81 +377,61 @@ namespace Document
     /// </summary>
     public unsafe Bitmap RenderSized(int width, int height, [MarshalAs(UnmanagedType.U1)] bool option)
     {
-      Graphics iDisposable;
-      IntPtr hdc;
-      Bitmap iDisposable2;
-      int iNum;
-      Color asColor;
-
-      iDisposable2 = new Bitmap(width, height);
+      Bitmap image = new Bitmap(width, height);
       this.EnsureLoaded();
-      iDisposable = Graphics.FromImage((Image)iDisposable2);
-      asColor = Color.White;
-      iDisposable.Clear(asColor);
-      hdc = iDisposable.GetHdc();
+      Graphics canvas = Graphics.FromImage(image);
+      canvas.Clear(Color.White);
+      IntPtr hdc = canvas.GetHdc();
 
       this.EnsureLoaded();
 
       Module1.oe(this.thumbnail);
 
-      iNum = Module1.rr(this.document, this.pageIndex, hdc.ToInt32(), width, height, 0d, false, null, option);
+      int result = Module1.rr(this.document, this.pageIndex, hdc.ToInt32(), width, height, 0d, false, null, option);
 
-      if(iNum != 0)
+      if(result != 0)
       {
-        iDisposable.ReleaseHdc();
-        if(iDisposable != null)
-          ((IDisposable)iDisposable).Dispose();
-        if(iDisposable2 != null)
-          ((IDisposable)iDisposable2).Dispose();
+        canvas.ReleaseHdc();
+        canvas.Dispose();
+        image.Dispose();
 
         return null;
       }
       else
       {
-        iDisposable.ReleaseHdc();
-        if(iDisposable != null)
-          ((IDisposable)iDisposable).Dispose();
+        canvas.ReleaseHdc();
+        canvas.Dispose();
       }
-      return iDisposable2;
+      return image;
     }
 
     /// <summary>
     /// Same as RenderSized with the final flag fixed to true.
     /// </summary>
-    public unsafe Bitmap RenderPage(int iImageWidth, int iImageHeight)
+    public unsafe Bitmap RenderPage(int width, int height)
     {
-      int NUMBER;
-      Graphics iDisposable;
-      IntPtr hdc;
-      Bitmap iDisposable2;
-      Color asColor;
-
-      iDisposable2 = new Bitmap(iImageWidth, iImageHeight);
+      Bitmap image = new Bitmap(width, height);
       this.EnsureLoaded();
-      iDisposable = Graphics.FromImage((Image)iDisposable2);
-      asColor = Color.White;
-      iDisposable.Clear(asColor);
-      hdc = iDisposable.GetHdc();
+      Graphics canvas = Graphics.FromImage(image);
+      canvas.Clear(Color.White);
+      IntPtr hdc = canvas.GetHdc();
 
-      NUMBER = Module1.rr(this.document, this.pageIndex, hdc.ToInt32(), iImageWidth, iImageHeight, 0d, false, null, true);
+      int result = Module1.rr(this.document, this.pageIndex, hdc.ToInt32(), width, height, 0d, false, null, true);
 
-      if(NUMBER != 0)
+      if(result != 0)
       {
-        iDisposable.ReleaseHdc();
-        if(iDisposable != null)
-          ((IDisposable)iDisposable).Dispose();
-        if(iDisposable2 != null)
-          ((IDisposable)iDisposable2).Dispose();
+        canvas.ReleaseHdc();
+        canvas.Dispose();
+        image.Dispose();
 
         return null;
       }
       else
       {
-        iDisposable.ReleaseHdc();
-        if(iDisposable != null)
-          ((IDisposable)iDisposable).Dispose();
+        canvas.ReleaseHdc();
+        canvas.Dispose();
       }
-      return iDisposable2;
+      return image;
     }
 
     /// <summary>
@@ -485,11 +439,11 @@ namespace Document
     /// </summary>
     public event RenderFinishedHandler RenderThumbnailFinished {
       add {
-        renderFinished = (RenderFinishedHandler)Delegate.Combine((Delegate)renderFinished, (Delegate)value);
+        renderFinished = (RenderFinishedHandler)Delegate.Combine(renderFinished, value);
       }
 
       remove {
-        renderFinished = (RenderFinishedHandler)Delegate.Remove((Delegate)renderFinished, (Delegate)value);
+        renderFinished = (RenderFinishedHandler)Delegate.Remove(renderFinished, value);
       }
     }
 
@@ -512,16 +466,12 @@ namespace Document
     {
       if(disposing)
       {
-        NativeThumbnail* m2 = this.thumbnail;
-
-        if(m2 != null)
+        if(this.thumbnail != null)
         {
-          NativeThumbnail* r;
           if(this.loaded)
           {
-            r = m2;
-            Module1.rh(r);
-            Module1.delete((void*)r);
+            Module1.rh(this.thumbnail);
+            Module1.delete(this.thumbnail);
             this.thumbnail = null;
           }
         }
@@ -533,7 +483,7 @@ namespace Document
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object)this);
+      GC.SuppressFinalize(this);
     }
   }
 }
