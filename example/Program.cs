@@ -52,7 +52,7 @@ internal static unsafe class Program
       }
       using(PdfPage page = new PdfPage(documentB, 0))
       {
-        Console.WriteLine($"B page: {page.WidthPoints} x {page.HeightPoints}, rotation {page.ImageWidth}, {page.PageCount} elements");
+        Console.WriteLine($"B page: {page.WidthPoints} x {page.HeightPoints}, rotation {page.Rotation}, {page.ElementCount} elements");
         Console.WriteLine($"  text '{page.Text}', in area '{page.GetTextIn(new Rectangle(0, 0, 1200, 350))}', metadata '{page.Metadata}'");
         using(StreamWriter writer = page.ContentWriter)
           Console.WriteLine($"  ContentWriter stream: '{Encoding.UTF8.GetString(((MemoryStream)writer.BaseStream).ToArray())}'");
@@ -87,7 +87,7 @@ internal static unsafe class Program
         }
       NativeRender* render = Module1.age(documentB, 0);
       using(PdfPage page = new PdfPage(documentB, render))
-        for(int index = 0; index < page.PageCount; index++)
+        for(int index = 0; index < page.ElementCount; index++)
         {
           PageLink link = new PageLink(Module1.Element(render, index), document);
           Console.WriteLine($"B link {link.Bounds}: {link.Element.GetType().Name}, kind {link.Element.Kind}");

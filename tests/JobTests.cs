@@ -46,7 +46,7 @@ public unsafe class JobTests
     PdfPage page = new PdfPage((RenderDocument*)native, 0);
     using(page)
     {
-      Assert.Equal((2100d, 2970d, 90, 4), (page.WidthPoints, page.HeightPoints, page.ImageWidth, page.PageCount));
+      Assert.Equal((2100d, 2970d, 90, 4), (page.WidthPoints, page.HeightPoints, page.Rotation, page.ElementCount));
       Assert.Equal(("Hello world", "Hello", "Hello world"), (page.Text, page.GetTextIn(new Rectangle(0, 0, 620, 300)), page.Metadata));
       Assert.True(page.HitTest(300, 250));
       Assert.False(page.HitTest(620, 250));

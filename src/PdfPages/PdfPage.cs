@@ -16,7 +16,7 @@ internal class PdfPage : IDisposable {
   private RenderCallback renderFinished;
   private GCHandle renderCallbackHandle;
   private bool renderCompleted;
-  private System.IntPtr hdc;
+  private IntPtr hdc;
   private unsafe NativeRender* nativePage;
   private unsafe NativeRenderDocuments.NativeRenderDocument* nativeDocument;
   private string text;
@@ -52,28 +52,25 @@ internal class PdfPage : IDisposable {
         if (success) {
           if (graphics != null && bitmap != null) {
             renderCompleted = true;
-            if (!hdc.Equals(System.IntPtr.Zero)) {
+            if (!hdc.Equals(IntPtr.Zero)) {
               graphics.ReleaseHdc(hdc);
             }
-            Graphics finished = graphics;
-            if (finished != null) {
-              finished.Dispose();
-            }
+            graphics.Dispose();
             graphics = null;
-            hdc = System.IntPtr.Zero;
+            hdc = IntPtr.Zero;
           }
         }
         else {
           if (graphics != null) {
-            if (!hdc.Equals(System.IntPtr.Zero)) {
+            if (!hdc.Equals(IntPtr.Zero)) {
               graphics.ReleaseHdc(hdc);
             }
             graphics.Dispose();
           }
-          hdc = System.IntPtr.Zero;
+          hdc = IntPtr.Zero;
           bitmap = null; }
         if (renderFinished != null) {
-          System.Delegate[] handlers = renderFinished.GetInvocationList();
+          Delegate[] handlers = renderFinished.GetInvocationList();
           for (int index = 0; index < handlers.Length; index++) {
             ((RenderCallback) handlers[index]).Invoke(page, success);
           }
@@ -99,7 +96,7 @@ internal class PdfPage : IDisposable {
   internal unsafe PdfPage(NativeRenderDocuments.NativeRenderDocument* document, int index) {
     syncRoot = new object();
     renderCompleted = false;
-    hdc = System.IntPtr.Zero;
+    hdc = IntPtr.Zero;
     nativePage = null;
     nativeDocument = document;
     bitmap = null;
@@ -114,7 +111,7 @@ internal class PdfPage : IDisposable {
   internal unsafe PdfPage(NativeRenderDocuments.NativeRenderDocument* document, NativeRender* page) {
     syncRoot = new object();
     renderCompleted = false;
-    hdc = System.IntPtr.Zero;
+    hdc = IntPtr.Zero;
     nativePage = page;
     nativeDocument = document;
     bitmap = null;
@@ -123,16 +120,14 @@ internal class PdfPage : IDisposable {
   }
   
   private unsafe void ReleasePage() {
-    NativeRender* page = null;
-    page = nativePage;
-    if (page != null && pageLoaded) {
-      Module1.aft(page);
-      Module1.delete((void*)page);
+    if (nativePage != null && pageLoaded) {
+      Module1.aft(nativePage);
+      Module1.delete(nativePage);
       nativePage = null;
     }
   }
   
-  public unsafe int PageCount {
+  public unsafe int ElementCount {
     get {
       EnsureParsed();
       return Module1.acr(nativePage);
@@ -150,12 +145,12 @@ internal class PdfPage : IDisposable {
       // The native buffer is copied before it is freed.
       sbyte* chars = Module1.acv(nativePage);
       string metadata = new string(chars);
-      Module1.delete((void*)chars);
+      Module1.delete(chars);
       return metadata;
     }
   }
   
-  public unsafe int ImageWidth {
+  public unsafe int Rotation {
     get {
       EnsureLoaded();
       return Module1.acu(nativePage);
@@ -179,11 +174,10 @@ internal class PdfPage : IDisposable {
   public unsafe StreamWriter ContentWriter {
     get {
       EnsureLoaded();
-      CallbackStreams.CallbackStreamWriter writer;
       // Native code writes through the writer's callback into this MemoryStream. The caller owns
       // the returned writer and its stream.
       MemoryStream stream = new MemoryStream();
-      writer = new CallbackStreams.CallbackStreamWriter((Stream) stream);
+      CallbackStreams.CallbackStreamWriter writer = new CallbackStreams.CallbackStreamWriter(stream);
       Module1.aco(nativePage, writer.GetCallbackPointer());
       stream.Flush();
       return writer;
@@ -207,52 +201,40 @@ internal class PdfPage : IDisposable {
     }
   }
   
-  [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+  [return: MarshalAs(UnmanagedType.U1)]
   public unsafe bool HitTest(int x, int y) {
     EnsureLoaded();
-    NativeRender* page = nativePage;
-    if (page != null) {
-      return Module1.acq(page, x, y); }    
+    if (nativePage != null) {
+      return Module1.acq(nativePage, x, y); }    
     return false;
   }
   
   public unsafe Bitmap RenderCachedBitmap(int width, int height) {
-    Bitmap current = bitmap;
     // The cached bitmap is reused only when both width and height match. Any change renders a new
     // one.
-    if (current == null || current.Width != width || bitmap.Height != height) {
-      System.Drawing.Color background;
-      void* callbackPointer;
+    if (bitmap == null || bitmap.Width != width || bitmap.Height != height) {
       if (renderCallback == null) {
-        RenderCallback callback = new RenderCallback(OnRenderFinished);
-        renderCallback = callback;
+        renderCallback = new RenderCallback(OnRenderFinished);
         // Held so native code can still call back after this method returns. The device context
         // stays open in hdc until OnRenderFinished releases it.
-        GCHandle handle = GCHandle.Alloc(callback);
-        renderCallbackHandle = handle;
+        renderCallbackHandle = GCHandle.Alloc(renderCallback);
       }
-      System.IntPtr pointer = Marshal.GetFunctionPointerForDelegate(renderCallback);
-      callbackPointer = pointer.ToPointer();
+      void* callbackPointer = Marshal.GetFunctionPointerForDelegate(renderCallback).ToPointer();
       bitmap = new Bitmap(width, height);
       EnsureLoaded();
       graphics = Graphics.FromImage(bitmap);
-      background = System.Drawing.Color.White;
-      graphics.Clear(background);
+      graphics.Clear(Color.White);
       hdc = graphics.GetHdc();
       int result = Module1.agd(nativeDocument, pageIndex, hdc.ToInt32(), width, height, 0d, false, callbackPointer, false);
       // A nonzero result is treated as failure: graphics and bitmap are disposed and null is
       // returned.
       if (result != 0) {
         graphics.ReleaseHdc(hdc);
-        hdc = System.IntPtr.Zero;
-        IDisposable oldGraphics = graphics;
-        if (oldGraphics != null) {
-          oldGraphics.Dispose();
-        }
+        hdc = IntPtr.Zero;
+        graphics.Dispose();
         graphics = null;
-        IDisposable oldBitmap = bitmap;
-        if (oldBitmap != null) {
-          oldBitmap.Dispose();
+        if (bitmap != null) {
+          bitmap.Dispose();
         }
         bitmap = null;
       }
@@ -266,33 +248,23 @@ internal class PdfPage : IDisposable {
     // 1000 pixels. A size under one pixel makes new Bitmap throw ArgumentException.
     int width = (int) (Module1.acs(nativePage) * resolution / 254);
     EnsureLoaded();
-    Graphics canvas;
-    Bitmap image;
-    System.Drawing.Color background;
     int height = (int) (Module1.act(nativePage) * resolution / 254);
-    image = new Bitmap(width, height);
+    Bitmap image = new Bitmap(width, height);
     EnsureLoaded();
-    canvas = Graphics.FromImage(image);
-    background = System.Drawing.Color.White;
-    canvas.Clear(background);
-    System.IntPtr dc = canvas.GetHdc();
+    Graphics canvas = Graphics.FromImage(image);
+    canvas.Clear(Color.White);
+    IntPtr dc = canvas.GetHdc();
     int result = Module1.agd(nativeDocument, pageIndex, dc.ToInt32(), 0, 0, resolution, true, null, true);
     if (result != 0) {
       // The device context from GetHdc is released before the Graphics is disposed. On failure the
       // image is disposed as well and null is returned.
       canvas.ReleaseHdc();
-      if (canvas != null) {
-        canvas.Dispose();
-      }
-      if (image != null) {
-        image.Dispose();
-      }
+      canvas.Dispose();
+      image.Dispose();
       return null;
     }
     canvas.ReleaseHdc();
-    if (canvas != null) {
-      canvas.Dispose();
-    }
+    canvas.Dispose();
     return image;
   }
   
@@ -300,97 +272,71 @@ internal class PdfPage : IDisposable {
     EnsureLoaded();
     int width = (int) (Module1.acs(nativePage) * resolution / 254);
     EnsureLoaded();
-    Graphics canvas;
-    Bitmap image;
-    System.Drawing.Color background;
     int height = (int) (Module1.act(nativePage) * resolution / 254);
-    image = new Bitmap(width, height);
+    Bitmap image = new Bitmap(width, height);
     EnsureLoaded();
-    canvas = Graphics.FromImage(image);
-    background = System.Drawing.Color.White;
-    canvas.Clear(background);
-    System.IntPtr dc = canvas.GetHdc();
+    Graphics canvas = Graphics.FromImage(image);
+    canvas.Clear(Color.White);
+    IntPtr dc = canvas.GetHdc();
     // Unlike RenderScaledBitmap, this passes false where that method passes true, and takes the
     // last flag from the caller.
     int result = Module1.agd(nativeDocument, pageIndex, dc.ToInt32(), 0, 0, resolution, false, null, renderFlag);
     if (result != 0) {
       canvas.ReleaseHdc();
-      if (canvas != null) {
-        canvas.Dispose();
-      }
-      if (image != null) {
-        image.Dispose();
-      }
+      canvas.Dispose();
+      image.Dispose();
       return null;
     }
     canvas.ReleaseHdc();
-    if (canvas != null) {
-      canvas.Dispose();
-    }
+    canvas.Dispose();
     return image;
   }
   
   public unsafe Bitmap RenderBitmapSized(int width, int height, [ MarshalAs(UnmanagedType.U1) ] bool renderFlag) {
-    Graphics canvas;
     Bitmap image = new Bitmap(width, height);
     EnsureLoaded();
-    canvas = Graphics.FromImage(image);
-    System.Drawing.Color background = System.Drawing.Color.White;
-    canvas.Clear(background);
-    System.IntPtr dc = canvas.GetHdc();
+    Graphics canvas = Graphics.FromImage(image);
+    canvas.Clear(Color.White);
+    IntPtr dc = canvas.GetHdc();
     EnsureLoaded();
     Module1.acs(nativePage);
     // Size comes from the caller, so the resolution argument is 0.
     int result = Module1.agd(nativeDocument, pageIndex, dc.ToInt32(), width, height, 0d, false, null, renderFlag);
     if (result != 0) {
       canvas.ReleaseHdc();
-      if (canvas != null) {
-        canvas.Dispose();
-      }
-      if (image != null) {
-        image.Dispose();
-      }
+      canvas.Dispose();
+      image.Dispose();
       return null;
     }
     canvas.ReleaseHdc();
-    if (canvas != null) {
-      canvas.Dispose();
-    }
+    canvas.Dispose();
     return image;
   }
   
   public unsafe Bitmap RenderBitmap(int width, int height) {
-    Graphics canvas;
     Bitmap image = new Bitmap(width, height);
     EnsureLoaded();
-    canvas = Graphics.FromImage(image);
-    System.Drawing.Color background = System.Drawing.Color.White;
-    canvas.Clear(background);
-    System.IntPtr dc = canvas.GetHdc();
+    Graphics canvas = Graphics.FromImage(image);
+    canvas.Clear(Color.White);
+    IntPtr dc = canvas.GetHdc();
     int result = Module1.agd(nativeDocument, pageIndex, dc.ToInt32(), width, height, 0d, false, null, true);
     if (result != 0) {
       canvas.ReleaseHdc();
-      if (canvas != null) {
-        canvas.Dispose();
-      }
-      if (image != null) {
-        image.Dispose();
-      }
+      canvas.Dispose();
+      image.Dispose();
       return null;
     }
     canvas.ReleaseHdc();
-    if (canvas != null) {
-      canvas.Dispose();
-    }
+    canvas.Dispose();
     return image;
   }
   
   public event RenderCallback RenderThumbnailFinished {
     add {
-      renderFinished = (RenderCallback)System.Delegate.Combine(renderFinished, value);
+      renderFinished = (RenderCallback)Delegate.Combine(renderFinished, value);
     }
     remove {
-      renderFinished = (RenderCallback)System.Delegate.Remove(renderFinished, value);
+      renderFinished = (RenderCallback)Delegate.Remove(renderFinished, value);
     }
   }
   
