@@ -81,7 +81,7 @@ internal static unsafe class Program
           LayoutNode node = new LayoutNode(Module1.Element(thumbnail, index), factory);
           Console.WriteLine($"A node {node.Bounds}: {node.Element.GetType().Name}, type {node.Element.ElementType}");
           if(node.Element is TextElements.TextElement text)
-            Console.WriteLine($"  text '{text.ElementType}'");
+            Console.WriteLine($"  text '{text.Text}'");
           if(node.Element is ContainerElement container)
             Print("  target", container.Child);
         }

@@ -32,11 +32,10 @@ internal class CallbackBinaryReader : BinaryReader {
         throw new InvalidOperationException();
       }
     }
-    System.IntPtr target = new System.IntPtr(buffer);
     // ReadBytes advances the stream by the bytes read, so consecutive native reads continue where
     // the last one stopped. Near the end it gives the bytes that remain.
     byte[] bytes = ReadBytes(count);
-    Marshal.Copy(bytes, 0, target, bytes.Length);
+    Marshal.Copy(bytes, 0, (IntPtr)buffer, bytes.Length);
   }
   
   internal unsafe void* GetCallbackPointer() {
@@ -49,13 +48,10 @@ internal class CallbackBinaryReader : BinaryReader {
     bool constructed = false;
     try {
       if (readCallback == null) {
-        NativeReadCallbacks.ReadCallback callback = new NativeReadCallbacks.ReadCallback(OnRead);
-        readCallback = callback;
+        readCallback = new NativeReadCallbacks.ReadCallback(OnRead);
         // The handle keeps the delegate alive for as long as native code may hold callbackPointer.
-        GCHandle handle = GCHandle.Alloc(callback);
-        callbackHandle = handle;
-        System.IntPtr pointer = Marshal.GetFunctionPointerForDelegate(readCallback);
-        callbackPointer = pointer.ToPointer();
+        callbackHandle = GCHandle.Alloc(readCallback);
+        callbackPointer = Marshal.GetFunctionPointerForDelegate(readCallback).ToPointer();
       }
       constructed = true;
     }

@@ -21,8 +21,7 @@ internal partial class CallbackStreamWriter : StreamWriter {
   }
   
   internal unsafe void* GetCallbackPointer() {
-    System.IntPtr pointer = Marshal.GetFunctionPointerForDelegate(writeCallback);
-    return pointer.ToPointer();
+    return Marshal.GetFunctionPointerForDelegate(writeCallback).ToPointer();
   }
   public CallbackStreamWriter(Stream stream) : this(stream, new UTF8Encoding(false)) {
   }
@@ -33,10 +32,8 @@ internal partial class CallbackStreamWriter : StreamWriter {
       // Each native write reaches the underlying stream at once, leaving no buffered tail.
       AutoFlush = true;
       if (writeCallback == null) {
-        WriteCallback callback = new WriteCallback(OnWrite);
-        writeCallback = callback;
-        GCHandle handle = GCHandle.Alloc(callback);
-        callbackHandle = handle;
+        writeCallback = new WriteCallback(OnWrite);
+        callbackHandle = GCHandle.Alloc(writeCallback);
       }
       constructed = true;
     }
@@ -54,10 +51,8 @@ internal partial class CallbackStreamWriter : StreamWriter {
     try {
       AutoFlush = true;
       if (writeCallback == null) {
-        WriteCallback callback = new WriteCallback(OnWrite);
-        writeCallback = callback;
-        GCHandle handle = GCHandle.Alloc(callback);
-        callbackHandle = handle;
+        writeCallback = new WriteCallback(OnWrite);
+        callbackHandle = GCHandle.Alloc(writeCallback);
       }
       constructed = true;
     }

@@ -27,15 +27,14 @@ namespace ContainerElements
       get {
         if(this.child == null)
         {
-          sbyte* sz = Module1.ns(this.nativeElement);
-          NativeHandleStruct* s = Module1.nt(this.nativeElement);
+          sbyte* name = Module1.ns(this.nativeElement);
+          NativeHandleStruct* target = Module1.nt(this.nativeElement);
 
-          if(s != null)
-            this.child = new NativeHandle(s);
-          else if(sz != null)
+          if(target != null)
+            this.child = new NativeHandle(target);
+          else if(name != null)
           {
-            string asName = new string(sz);
-            this.child = elementFactory.GetNamedDestination(asName);
+            this.child = elementFactory.GetNamedDestination(new string(name));
           }
         }
 

@@ -1,6 +1,5 @@
 namespace Elements
 {
-  using System;
   using ElementFactories;
   using NativeElementHandles;
   using PriorityLevels;
@@ -23,10 +22,9 @@ namespace Elements
 
     public unsafe PriorityLevel ElementType {
       get {
-        int iNumber = Module1.nr(this.nativeElement);
-        // Enum.ToObject accepts any integer, so the result may not be a defined PriorityLevel
-        // member.
-        return (PriorityLevel)Enum.ToObject(typeof(PriorityLevel), iNumber);
+        int kind = Module1.nr(this.nativeElement);
+        // The cast accepts any integer, so the result may not be a defined PriorityLevel member.
+        return (PriorityLevel)kind;
       }
     }
   }

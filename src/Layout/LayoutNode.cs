@@ -38,13 +38,13 @@ namespace Layout
       get {
         if(this.element == null)
         {
-          int iLocal = Module1.nr(Module1.nz(this.source));
+          int kind = Module1.nr(Module1.nz(this.source));
 
-          if(iLocal >= 0)
+          if(kind >= 0)
           {
-            if(iLocal <= 1)
+            if(kind <= 1)
               this.element = new ContainerElement(this.source, this.factory);
-            else if(iLocal == 3)
+            else if(kind == 3)
               this.element = new TextElement(this.source, this.factory);
           }
 

@@ -21,62 +21,50 @@ namespace NativeHandles
     /// </summary>
     private unsafe void Release()
     {
-      NativeHandleStruct* m = this.handle;
-
-      if(m != null)
+      if(this.handle != null)
       {
-        Module1.nh(m);
-        Module1.delete((void*)m);
+        Module1.nh(this.handle);
+        Module1.delete(this.handle);
         this.handle = null;
       }
     }
 
     public unsafe double XCoordinate {
       get {
-        NativeHandleStruct* m = this.handle;
-
-        if(m != null)
-          return Module1.nj(m);
+        if(this.handle != null)
+          return Module1.nj(this.handle);
         return 0d;
       }
     }
 
     public unsafe double YCoordinate {
       get {
-        NativeHandleStruct* m = this.handle;
-
-        if(m != null)
-          return Module1.nl(m);
+        if(this.handle != null)
+          return Module1.nl(this.handle);
         return 0d;
       }
     }
 
     public unsafe double Width {
       get {
-        NativeHandleStruct* m = this.handle;
-
-        if(m != null)
-          return Module1.nm(m);
+        if(this.handle != null)
+          return Module1.nm(this.handle);
         return 0d;
       }
     }
 
     public unsafe double Height {
       get {
-        NativeHandleStruct* m = this.handle;
-
-        if(m != null)
-          return Module1.nk(m);
+        if(this.handle != null)
+          return Module1.nk(this.handle);
         return 0d;
       }
     }
 
     public unsafe double Rotation {
       get {
-        NativeHandleStruct* m = this.handle;
-
-        if(m != null)
-          return Module1.nn(m);
+        if(this.handle != null)
+          return Module1.nn(this.handle);
         return 0d;
       }
     }
@@ -84,10 +72,8 @@ namespace NativeHandles
     public unsafe bool IsVisible {
       [return: MarshalAs(UnmanagedType.U1)]
       get {
-        NativeHandleStruct* m = this.handle;
-
-        if(m != null)
-          return Module1.no(m);
+        if(this.handle != null)
+          return Module1.no(this.handle);
         return false;
       }
     }
@@ -95,10 +81,8 @@ namespace NativeHandles
     public unsafe bool IsLocked {
       [return: MarshalAs(UnmanagedType.U1)]
       get {
-        NativeHandleStruct* m = this.handle;
-
-        if(m != null)
-          return Module1.np(m);
+        if(this.handle != null)
+          return Module1.np(this.handle);
         return false;
       }
     }
@@ -106,10 +90,8 @@ namespace NativeHandles
     public unsafe bool IsHidden {
       [return: MarshalAs(UnmanagedType.U1)]
       get {
-        NativeHandleStruct* m = this.handle;
-
-        if(m != null)
-          return Module1.nq(m);
+        if(this.handle != null)
+          return Module1.nq(this.handle);
         return false;
       }
     }
@@ -119,10 +101,8 @@ namespace NativeHandles
     /// </summary>
     public unsafe int HandleType {
       get {
-        NativeHandleStruct* m = this.handle;
-
-        if(m != null)
-          return Module1.ni(m);
+        if(this.handle != null)
+          return Module1.ni(this.handle);
         return 1;
       }
     }

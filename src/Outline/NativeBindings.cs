@@ -36,10 +36,9 @@ namespace Outline
         while(true)
         {
           int count;
-          NativeOutlineItem* key = this.item;
 
-          if(key != null)
-            count = Module1.ol(key);
+          if(this.item != null)
+            count = Module1.ol(this.item);
           else
             count = 0;
 
@@ -68,14 +67,14 @@ namespace Outline
     /// </summary>
     public unsafe int GetPageNumber()
     {
-      int iNumber = Module1.oo(this.item);
-      return Module1.se(this.factory.nativeDocument, iNumber);
+      int pageId = Module1.oo(this.item);
+      return Module1.se(this.factory.nativeDocument, pageId);
     }
 
     public unsafe PriorityLevel GetKind()
     {
-      int iNumber = Module1.ok(this.item);
-      return (PriorityLevel)System.Enum.ToObject(typeof(PriorityLevel), iNumber);
+      int kind = Module1.ok(this.item);
+      return (PriorityLevel)kind;
     }
 
     /// <summary>
@@ -92,10 +91,8 @@ namespace Outline
 
     public unsafe int ChildCount {
       get {
-        NativeOutlineItem* key = this.item;
-
-        if(key != null)
-          return Module1.ol(key);
+        if(this.item != null)
+          return Module1.ol(this.item);
         return 0;
       }
     }
@@ -116,9 +113,9 @@ namespace Outline
       get {
         if(this.title == null)
         {
-          char* key = Module1.oj(this.item);
-          this.title = new string(key);
-          Module1.delete((void*)key);
+          char* chars = Module1.oj(this.item);
+          this.title = new string(chars);
+          Module1.delete(chars);
         }
         return this.title;
       }

@@ -39,7 +39,7 @@ internal partial class OutlineItem {
   
   public unsafe PdfEnums.ElementKind GetStyle() {
     int style = Module1.acy(nativeOutline);
-    return (PdfEnums.ElementKind)System.Enum.ToObject(typeof(PdfEnums.ElementKind), style);
+    return (PdfEnums.ElementKind)style;
   }
   
   public unsafe PageInfos.PageInfo Destination {
@@ -70,7 +70,7 @@ internal partial class OutlineItem {
       if (title == null) {
         char* chars = Module1.acx(nativeOutline);
         title = new string(chars);
-        Module1.delete((void*)chars);
+        Module1.delete(chars);
       }
       return title;
     }

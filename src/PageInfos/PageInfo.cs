@@ -13,10 +13,9 @@ internal class PageInfo {
   }
   
   private unsafe void ReleaseNative() {
-    NativeLibrary.NativePage* page = nativePage;
-    if (page != null) {
-      Module1.abv(page);
-      Module1.delete((void*)page);
+    if (nativePage != null) {
+      Module1.abv(nativePage);
+      Module1.delete(nativePage);
       nativePage = null;
     }
   }
@@ -27,45 +26,40 @@ internal class PageInfo {
   /// </summary>
   public unsafe double MediaBoxWidth {
     get {
-      NativeLibrary.NativePage* page = nativePage;
-      if (page != null) {
-        return Module1.abx(page); }      
+      if (nativePage != null) {
+        return Module1.abx(nativePage); }      
       return 0;
     }
   }
   
   public unsafe double MediaBoxHeight {
     get {
-      NativeLibrary.NativePage* page = nativePage;
-      if (page != null) {
-        return Module1.abz(page); }      
+      if (nativePage != null) {
+        return Module1.abz(nativePage); }      
       return 0;
     }
   }
   
   public unsafe double CropBoxWidth {
     get {
-      NativeLibrary.NativePage* page = nativePage;
-      if (page != null) {
-        return Module1.aca(page); }      
+      if (nativePage != null) {
+        return Module1.aca(nativePage); }      
       return 0;
     }
   }
   
   public unsafe double CropBoxHeight {
     get {
-      NativeLibrary.NativePage* page = nativePage;
-      if (page != null) {
-        return Module1.aby(page); }      
+      if (nativePage != null) {
+        return Module1.aby(nativePage); }      
       return 0;
     }
   }
   
   public unsafe double UserUnit {
     get {
-      NativeLibrary.NativePage* page = nativePage;
-      if (page != null) {
-        return Module1.acb(page); }      
+      if (nativePage != null) {
+        return Module1.acb(nativePage); }      
       return 0;
     }
   }
@@ -73,9 +67,8 @@ internal class PageInfo {
   public unsafe bool IsRotated {
     [return: MarshalAs(UnmanagedType.U1)]
     get {
-      NativeLibrary.NativePage* page = nativePage;
-      if (page != null) {
-        return Module1.acc(page); }      
+      if (nativePage != null) {
+        return Module1.acc(nativePage); }      
       return false;
     }
   }
@@ -83,9 +76,8 @@ internal class PageInfo {
   public unsafe bool IsLandscape {
     [return: MarshalAs(UnmanagedType.U1)]
     get {
-      NativeLibrary.NativePage* page = nativePage;
-      if (page != null) {
-        return Module1.acd(page); }      
+      if (nativePage != null) {
+        return Module1.acd(nativePage); }      
       return false;
     }
   }
@@ -93,9 +85,8 @@ internal class PageInfo {
   public unsafe bool IsEncrypted {
     [return: MarshalAs(UnmanagedType.U1)]
     get {
-      NativeLibrary.NativePage* page = nativePage;
-      if (page != null) {
-        return Module1.ace(page); }      
+      if (nativePage != null) {
+        return Module1.ace(nativePage); }      
       return false;
     }
   }
@@ -105,9 +96,8 @@ internal class PageInfo {
   /// </summary>
   public unsafe int Rotation {
     get {
-      NativeLibrary.NativePage* page = nativePage;
-      if (page != null) {
-        return Module1.abw(page); }      
+      if (nativePage != null) {
+        return Module1.abw(nativePage); }      
       return 1;
     }
   }

@@ -50,8 +50,7 @@ internal class PageLink {
     get {
       // Recomputed on every read. Each extent is the difference of two native edges, truncated
       // after subtracting: edges 10.7 and 50.2 give origin 10 and size (int)39.5 = 39.
-      System.Drawing.Rectangle area = new System.Drawing.Rectangle((int)Module1.acj(nativeLink), (int)Module1.acl(nativeLink), (int)(Module1.ack(nativeLink) - Module1.acj(nativeLink)), (int)(Module1.acm(nativeLink) - Module1.acl(nativeLink)));
-      return area;
+      return new System.Drawing.Rectangle((int)Module1.acj(nativeLink), (int)Module1.acl(nativeLink), (int)(Module1.ack(nativeLink) - Module1.acj(nativeLink)), (int)(Module1.acm(nativeLink) - Module1.acl(nativeLink)));
     }
   }
   

@@ -17,13 +17,13 @@ internal class ElementBase {
   }
   
   /// <summary>
-  /// Enum.ToObject does not check the value, so a native code outside ElementKind still converts
+  /// The cast does not check the value, so a native code outside ElementKind still converts
   /// instead of throwing.
   /// </summary>
   public unsafe PdfEnums.ElementKind Kind {
     get {
       int kind = Module1.acf(nativeElement);
-      return (PdfEnums.ElementKind)System.Enum.ToObject(typeof(PdfEnums.ElementKind), kind);
+      return (PdfEnums.ElementKind)kind;
     }
   }
 }

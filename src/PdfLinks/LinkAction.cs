@@ -26,8 +26,7 @@ internal partial class LinkAction : PdfElements.ElementBase {
           destination = new PageInfos.PageInfo(Module1.ach(nativeElement));
         }
         else if (name != null) {
-          string targetName = new string(name);
-          destination = ResolveNamedDestination(targetName);
+          destination = ResolveNamedDestination(new string(name));
         }
       }
       return destination;

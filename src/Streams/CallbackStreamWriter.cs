@@ -18,7 +18,7 @@ namespace Streams
     /// </summary>
     private unsafe void OnWrite(char* text, int length)
     {
-      base.Write(new System.String(text, 0, length));
+      base.Write(new string(text, 0, length));
     }
 
     /// <summary>
@@ -27,9 +27,7 @@ namespace Streams
     /// </summary>
     internal unsafe void* GetCallbackPointer()
     {
-      IntPtr pointer = Marshal.GetFunctionPointerForDelegate((Delegate)this.callback);
-
-      return pointer.ToPointer();
+      return Marshal.GetFunctionPointerForDelegate(this.callback).ToPointer();
     }
     public CallbackStreamWriter(Stream stream) : this(stream, new System.Text.UTF8Encoding(false))
     {
@@ -50,7 +48,7 @@ namespace Streams
         else
         {
           this.callback = new StreamCallbacks.WriteCallback(this.OnWrite);
-          this.callbackHandle = GCHandle.Alloc((object)this.callback);
+          this.callbackHandle = GCHandle.Alloc(this.callback);
           initialized = true;
         }
       }
@@ -75,7 +73,7 @@ namespace Streams
         else
         {
           this.callback = new StreamCallbacks.WriteCallback(this.OnWrite);
-          this.callbackHandle = GCHandle.Alloc((object)this.callback);
+          this.callbackHandle = GCHandle.Alloc(this.callback);
           initialized = true;
         }
       }

@@ -13,15 +13,13 @@ namespace TextElements
     }
 
     /// <summary>
-    /// Hides the base ElementType with a string. The native text is read on first access and cached
-    /// after that.
+    /// The native text is read on first access and cached after that.
     /// </summary>
-    public new unsafe string ElementType {
+    public unsafe string Text {
       get {
         if(this.text == null)
         {
-          sbyte* iLocal = Module1.nu(Module1.nz(this.source));
-          this.text = new string(iLocal);
+          this.text = new string(Module1.nu(Module1.nz(this.source)));
         }
         return this.text;
       }
