@@ -1,5 +1,6 @@
 // A caller of the library: opens a document in the native engine (its stand-in in stubs/) through
-// CallbackBinaryReader, then runs each job through both name sets and prints what it returns.
+// CallbackBinaryReader, then uses each part of the library through both name sets and prints
+// what it returns.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -25,14 +26,14 @@ internal static unsafe class Program
     using(FileStream stream = File.OpenRead(path))
     using(CallbackBinaryReader reader = new CallbackBinaryReader(stream))
     {
-      // 5. The native side reads the document through the reader's callback.
+      // The native side reads the document through the reader's callback.
       void* native = Module1.OpenDocument(reader.GetCallbackPointer(), (int)stream.Length);
       Console.WriteLine($"Read {stream.Position} of {stream.Length} bytes through CallbackBinaryReader");
       var documentA = (NativeDocuments.NativeDocument*)native;
       var documentB = (NativeRenderDocuments.NativeRenderDocument*)native;
       ElementFactory factory = new ElementFactory(documentA);
       PdfLibrary.NativeDocument document = new PdfLibrary.NativeDocument(documentB);
-      // 1. Pages, loaded lazily by index.
+      // Pages, loaded lazily by index.
       using(PdfDocument page = new PdfDocument(documentA, 0))
       {
         Console.WriteLine($"A page: {page.Width} x {page.Height}, rotation {page.Rotation}, {page.ElementCount} elements");
@@ -68,12 +69,12 @@ internal static unsafe class Program
         Print("A page 9 RenderPage", missing.RenderPage(10, 10));
       using(PdfPage missing = new PdfPage(documentB, 9))
         Print("B page 9 RenderBitmap", missing.RenderBitmap(10, 10));
-      // 2, 3. The outline tree with each item's destination.
+      // The outline tree with each item's destination.
       Console.WriteLine("A outline:");
       PrintOutline(new NativeBindings(0, factory), "  ");
       Console.WriteLine("B outline:");
       PrintOutline(new OutlineItem(0, document), "  ");
-      // 4. Links and layout nodes of a page handed in loaded.
+      // Links and layout nodes of a page handed in loaded.
       NativeThumbnails.NativeThumbnail* thumbnail = Module1.rs(documentA, 0);
       using(PdfDocument page = new PdfDocument(documentA, thumbnail))
         for(int index = 0; index < page.ElementCount; index++)
@@ -97,7 +98,7 @@ internal static unsafe class Program
             Print("  target", action.Destination);
         }
     }
-    // 6. The 002 utilities.
+    // The geometry and layout utilities, ByteSegment and the exceptions.
     DoubleRange range = new DoubleRange(1.2, 3.8);
     IntRange inside = range.ToIntRange(true), outside = range.ToIntRange(false);
     Console.WriteLine($"DoubleRange {range}: Contains(3.8) {range.Contains(3.8)}, ContainsRange(2, 4) {range.ContainsRange(new DoubleRange(2, 4))}, " +

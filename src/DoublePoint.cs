@@ -46,9 +46,9 @@ internal struct DoublePoint
         // Takes the coordinate differences and returns the root of their squared sum. For (0,0) to
         // (3,4) the differences are -3 and -4, giving sqrt(9 + 16) = 5. The sign of each
         // difference does not matter because it is squared.
-        var num = X - other.X;
-        var num2 = Y - other.Y;
-        return Math.Sqrt(num*num + num2*num2);
+        var dx = X - other.X;
+        var dy = Y - other.Y;
+        return Math.Sqrt(dx*dx + dy*dy);
     }
 
     /// <summary>
@@ -59,9 +59,9 @@ internal struct DoublePoint
         // Uses the same differences as DistanceTo without the square root, so (0,0) to (3,4) gives
         // 25. Comparing squared distances ranks points the same way as comparing distances while
         // skipping Math.Sqrt.
-        var num = X - other.X;
-        var num2 = Y - other.Y;
-        return num*num + num2*num2;
+        var dx = X - other.X;
+        var dy = Y - other.Y;
+        return dx*dx + dy*dy;
     }
 
     /// <summary>

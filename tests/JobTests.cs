@@ -13,7 +13,7 @@ using PdfPages;
 using Xunit;
 using NativeDocuments;
 using RenderDocument = NativeRenderDocuments.NativeRenderDocument;
-// One test a job of shared/PROJECT.md, for set A and set B.
+// One test for each part of the library, through set A and set B.
 public unsafe class JobTests
 {
   private readonly void* native = Documents.Open();

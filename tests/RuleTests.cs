@@ -16,7 +16,7 @@ using PdfPages;
 using Xunit;
 using NativeDocuments;
 using RenderDocument = NativeRenderDocuments.NativeRenderDocument;
-// The rules, branches and error paths that the jobs rest on.
+// The rules, branches and error paths that those parts rest on.
 public unsafe class RuleTests
 {
   // Elements: direct and named target, no target, unknown name, and kinds outside the known ones.

@@ -90,7 +90,7 @@ internal class PdfPage : IDisposable {
   /// Packs into 0x00BBGGRR: red 0x12, green 0x34 and blue 0x56 give 0x563412.
   /// </summary>
   private static int ToColorRef(byte red, byte green, byte blue) {
-    return (((((blue) << 8) | green) << 8) | red);
+    return ((blue << 8) | green) << 8 | red;
   }
   
   internal unsafe PdfPage(NativeRenderDocuments.NativeRenderDocument* document, int index) {
