@@ -84,7 +84,7 @@ internal static unsafe class Program
           if(node.Element is TextElements.TextElement text)
             Console.WriteLine($"  text '{text.Text}'");
           if(node.Element is ContainerElement container)
-            Print("  target", container.Child);
+            Print("  target", container.Destination);
         }
       NativeRender* render = Module1.age(documentB, 0);
       using(PdfPage page = new PdfPage(documentB, render))

@@ -96,8 +96,8 @@ public unsafe class JobTests
     {
       LayoutNode direct = new LayoutNode(Module1.Element(thumbnail, 0), factory);
       Assert.Equal(new Rectangle(10, 20, 39, 40), direct.Bounds);
-      Assert.Equal(1d, ((ContainerElement)direct.Element).Child.XCoordinate);
-      Assert.Equal(5d, ((ContainerElement)new LayoutNode(Module1.Element(thumbnail, 1), factory).Element).Child.XCoordinate);
+      Assert.Equal(1d, ((ContainerElement)direct.Element).Destination.XCoordinate);
+      Assert.Equal(5d, ((ContainerElement)new LayoutNode(Module1.Element(thumbnail, 1), factory).Element).Destination.XCoordinate);
       Assert.Equal("A caption", ((TextElements.TextElement)new LayoutNode(Module1.Element(thumbnail, 2), factory).Element).Text);
       Assert.Equal(PriorityLevels.PriorityLevel.Low, new LayoutNode(Module1.Element(thumbnail, 3), factory).Element.ElementType);
     }

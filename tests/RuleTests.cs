@@ -76,7 +76,7 @@ outline 0 - 7 0 - Root
     ElementFactory factory = new ElementFactory((NativeDocument*)native);
     NativeThumbnails.NativeThumbnail* thumbnail = Module1.rs((NativeDocument*)native, 0);
     ContainerElement Container(int index) => (ContainerElement)new LayoutNode(Module1.Element(thumbnail, index), factory).Element;
-    Assert.Equal((1d, null, 1, 0d), (Container(0).Child.XCoordinate, Container(1).Child, Container(2).Child.HandleType, Container(2).Child.XCoordinate));
+    Assert.Equal((1d, null, 1, 0d), (Container(0).Destination.XCoordinate, Container(1).Destination, Container(2).Destination.HandleType, Container(2).Destination.XCoordinate));
     Assert.Equal((typeof(Elements.PageElement), typeof(Elements.PageElement)), (new LayoutNode(Module1.Element(thumbnail, 3), factory).Element.GetType(), new LayoutNode(Module1.Element(thumbnail, 4), factory).Element.GetType()));
     PdfLibrary.NativeDocument document = new PdfLibrary.NativeDocument((RenderDocument*)native);
     NativeRender* page = Module1.age((RenderDocument*)native, 0);

@@ -7,7 +7,7 @@ namespace ContainerElements
   internal partial class ContainerElement : PageElement
   {
     private unsafe NativeSource* source;
-    private NativeHandle child;
+    private NativeHandle destination;
     private string cachedName;
     internal unsafe ContainerElement(NativeSource* nativeSource, ElementFactories.ElementFactory factory) : base(nativeSource, factory)
     {
@@ -23,22 +23,20 @@ namespace ContainerElements
     /// Resolved lazily and cached. A native struct takes priority over the name. If neither is
     /// present the value stays null, and the lookup is retried on the next read.
     /// </summary>
-    public unsafe NativeHandle Child {
+    public unsafe NativeHandle Destination {
       get {
-        if(this.child == null)
+        if(this.destination == null)
         {
           sbyte* name = Module1.ns(this.nativeElement);
           NativeHandleStruct* target = Module1.nt(this.nativeElement);
 
           if(target != null)
-            this.child = new NativeHandle(target);
+            this.destination = new NativeHandle(target);
           else if(name != null)
-          {
-            this.child = elementFactory.GetNamedDestination(new string(name));
-          }
+            this.destination = elementFactory.GetNamedDestination(new string(name));
         }
 
-        return this.child;
+        return this.destination;
       }
     }
   }

@@ -18,9 +18,7 @@ namespace TextElements
     public unsafe string Text {
       get {
         if(this.text == null)
-        {
           this.text = new string(Module1.nu(Module1.nz(this.source)));
-        }
         return this.text;
       }
     }
