@@ -7,6 +7,7 @@ namespace Layout
   using NativeSources;
   using ContainerElements;
   using TextElements;
+  using PdfEnums;
 
   internal class LayoutNode
   {
@@ -40,11 +41,11 @@ namespace Layout
         {
           int kind = Module1.nr(Module1.nz(this.source));
 
-          if(kind >= 0)
+          if(kind >= (int)ElementKind.Link)
           {
-            if(kind <= 1)
+            if(kind <= (int)ElementKind.Action)
               this.element = new ContainerElement(this.source, this.factory);
-            else if(kind == 3)
+            else if(kind == (int)ElementKind.Text)
               this.element = new TextElement(this.source, this.factory);
           }
 

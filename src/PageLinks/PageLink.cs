@@ -27,13 +27,13 @@ internal class PageLink {
       // The choice is made once and cached.
       if (element == null) {
         int kind = Module1.acf(Module1.acn(nativeLink));
-        switch (kind) {
-          case 0:
-          case 1:
+        switch ((PdfEnums.ElementKind)kind) {
+          case PdfEnums.ElementKind.Link:
+          case PdfEnums.ElementKind.Action:
           element = new PdfLinks.LinkAction(nativeLink, document);
           break;
           
-          case 3:
+          case PdfEnums.ElementKind.Text:
           element = new PdfText.TextElement(nativeLink, document);
           break;
           
