@@ -1,6 +1,7 @@
 // A caller of the library: opens a document in the native engine (its stand-in in stubs/) through
 // CallbackBinaryReader, then uses each part of the library through both name sets and prints
 // what it returns.
+
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;

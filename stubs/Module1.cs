@@ -2,6 +2,7 @@
 // wrapper classes make, in both of their name sets, over the plain document model of
 // NativeModel.cs. A pointer handed out is a block of native memory mapped to its model object;
 // strings are native copies. Rendering does not draw: the device context is never touched.
+
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

@@ -8,6 +8,7 @@
 //     item 0 is the root that callers open; it is there, empty, even when no line names it, and a line for it replaces it;
 //     a parent's line comes before its children's.
 // Lines starting with # are comments.
+
 namespace NativeModel
 {
   using System;

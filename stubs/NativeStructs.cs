@@ -1,6 +1,7 @@
 // Stand-in for the native PDF engine's opaque structs: the engine is not part of this project, so
 // each struct is empty and a pointer to one is a block of native memory that Module1 maps to its
 // model object (see Module1.cs).
+
 namespace NativeDocuments { internal struct NativeDocument { } }
 namespace NativeThumbnails { internal struct NativeThumbnail { } }
 namespace NativeOutlineItems { internal struct NativeOutlineItem { } }

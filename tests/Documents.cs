@@ -20,6 +20,7 @@ outline 0 - 10 0 - Contents
 outline 1 0 10 1 top Introduction
 outline 2 0 20 3 chapter Chapter one
 ";
+
   /// <summary>Opens a document in the native engine as a caller does, through CallbackBinaryReader.</summary>
   internal static void* Open(string text = Sample)
   {
@@ -27,6 +28,7 @@ outline 2 0 20 3 chapter Chapter one
     using(CallbackBinaryReader reader = new CallbackBinaryReader(stream))
       return Module1.OpenDocument(reader.GetCallbackPointer(), (int)stream.Length);
   }
+
   /// <summary>Whether the GCHandle in the owner's private field still holds its object.</summary>
   internal static bool Held(object owner, string field) =>
     ((GCHandle)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner)).IsAllocated;

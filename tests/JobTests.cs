@@ -17,6 +17,7 @@ using RenderDocument = NativeRenderDocuments.NativeRenderDocument;
 public unsafe class JobTests
 {
   private readonly void* native = Documents.Open();
+
   [Fact]
   public void PageA()
   {
@@ -38,6 +39,7 @@ public unsafe class JobTests
     }
     Assert.False(Documents.Held(page, "renderCallbackHandle"));
   }
+
   [Fact]
   public void PageB()
   {
@@ -59,6 +61,7 @@ public unsafe class JobTests
     }
     Assert.False(Documents.Held(page, "renderCallbackHandle"));
   }
+
   [Fact]
   public void OutlineA()
   {
@@ -68,6 +71,7 @@ public unsafe class JobTests
     Assert.Equal(("Chapter one", PriorityLevels.PriorityLevel.Normal, 2, 0), (chapter.Title, chapter.GetKind(), chapter.GetPageNumber(), chapter.Children.Count));
     Assert.Equal(5d, chapter.Handle.XCoordinate);
   }
+
   [Fact]
   public void OutlineB()
   {
@@ -77,6 +81,7 @@ public unsafe class JobTests
     Assert.Equal(("Chapter one", PdfEnums.ElementKind.Text, 2, 0), (chapter.Title, chapter.GetStyle(), chapter.GetPageNumber(), chapter.Children.Count));
     Assert.Equal(5d, chapter.Destination.MediaBoxWidth);
   }
+
   [Fact]
   public void Destinations()
   {
@@ -87,6 +92,7 @@ public unsafe class JobTests
     Assert.Equal((1d, 2d, 3d, 4d, 1.5d), (info.MediaBoxWidth, info.MediaBoxHeight, info.CropBoxWidth, info.CropBoxHeight, info.UserUnit));
     Assert.Equal((true, false, true, 4), (info.IsRotated, info.IsLandscape, info.IsEncrypted, info.Rotation));
   }
+
   [Fact]
   public void LayoutNodesA()
   {
@@ -102,6 +108,7 @@ public unsafe class JobTests
       Assert.Equal(PriorityLevels.PriorityLevel.Low, new LayoutNode(Module1.Element(thumbnail, 3), factory).Element.ElementType);
     }
   }
+
   [Fact]
   public void LinksB()
   {
@@ -118,6 +125,7 @@ public unsafe class JobTests
       Assert.Equal((PdfEnums.ElementKind)2, new PageLink(Module1.Element(page, 3), document).Element.Kind);
     }
   }
+
   [Fact]
   public void CallbackStreams()
   {
@@ -148,6 +156,7 @@ public unsafe class JobTests
     using(PdfDocument page = new PdfDocument((NativeDocument*)large, 1))
       Assert.Equal(2970d, page.Width);
   }
+
   [Fact]
   public void Utilities()
   {

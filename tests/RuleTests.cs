@@ -30,11 +30,13 @@ dest top 4 1 2 3 4 1.5 1 0 1
 dest chapter 2 5 6 7 8 2 0 1 0
 outline 0 - 7 0 - Root
 ";
+
   private sealed class ForwardOnly : MemoryStream
   {
     public ForwardOnly(byte[] bytes) : base(bytes) { }
     public override bool CanSeek => false;
   }
+
   [Fact]
   public void PagesAreFetchedAgainUntilTheEngineHasThem()
   {
@@ -50,6 +52,7 @@ outline 0 - 7 0 - Root
     Assert.Equal((true, true), (a.HasContentAt(5, 5), b.HitTest(5, 5)));
     Assert.Equal((new Size(3, 3), new Size(3, 3)), (a.RenderBitmap(3, 3).Size, b.RenderCachedBitmap(3, 3).Size));
   }
+
   [Fact]
   public void RenderedBitmapIsReusedOnlyAtTheSameSizeAndEverySubscriberHearsOfIt()
   {
@@ -69,6 +72,7 @@ outline 0 - 7 0 - Root
     Assert.NotSame(first, b.RenderCachedBitmap(5, 4));
     Assert.Equal(System.Linq.Enumerable.Repeat((0, true), 8), heard);
   }
+
   [Fact]
   public void ElementsChooseTheirKindAndTarget()
   {
@@ -85,6 +89,7 @@ outline 0 - 7 0 - Root
     PdfElements.ElementBase other = new PageLink(Module1.Element(page, 4), document).Element;
     Assert.Equal((typeof(PdfElements.ElementBase), (PdfEnums.ElementKind)4), (other.GetType(), other.Kind));
   }
+
   [Fact]
   public void OutlineWithoutTargetOrItemGivesDefaults()
   {
@@ -98,6 +103,7 @@ outline 0 - 7 0 - Root
     OutlineItem missing = new OutlineItem(99, new PdfLibrary.NativeDocument((RenderDocument*)native));
     Assert.Equal((0, 0), (missing.ChildCount, missing.Children.Count));
   }
+
   [Fact]
   public void ReaderSeeksByOriginAndRefusesStreamsThatCannotSeek()
   {
@@ -126,6 +132,7 @@ outline 0 - 7 0 - Root
       Assert.Throws<InvalidOperationException>(() => read(buffer, 1, 5, 1));
     }
   }
+
   [Fact]
   public void UtilityEdges()
   {
